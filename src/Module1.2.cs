@@ -387,7 +387,7 @@ internal unsafe partial class Module1
     /// WinForms needs a single-threaded apartment for the UI thread.
     /// </summary>
     [STAThread]
-    internal static int main(string[] args)
+    internal static int Main(string[] args)
     {
         System.Windows.Forms.Application.EnableVisualStyles();
         // This must run before any window is created, or WinForms throws.
