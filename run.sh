@@ -3,7 +3,7 @@
 # ("./run.sh start"), under xvfb-run when no display is set.
 set -e
 cd "$(dirname "$0")"
-packages="mono-runtime libmono-system-windows-forms4.0-cil libmono-system-xml-linq4.0-cil libgdiplus xvfb"
+packages="mono-runtime libmono-system-windows-forms4.0-cil libmono-system-xml-linq4.0-cil mono-devel libgdiplus xvfb"
 missing=$(for p in $packages; do dpkg -s "$p" >/dev/null 2>&1 || echo "$p"; done)
 if [ -n "$missing" ]; then
   apt-get update -qq
