@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using TouchEventServer;
@@ -27,7 +28,9 @@ public sealed class ProgramFixture : IDisposable
     public void Dispose()
     {
         Form1.theInstance.Invoke((Action)Form1.theInstance.Close);
-        ui.Join(10000);
+        Assert.True(ui.Join(10000));
+        new TcpListener(IPAddress.Loopback, Module1.ServerPort).Start();
+        new UdpClient(Module1.TuioPort).Close();
     }
 }
 
