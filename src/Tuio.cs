@@ -489,7 +489,7 @@ internal unsafe partial class Module1
                 if (!ContainsValue(list + 16, GetContainerSessionId((TUIO.TuioContainer*)container)))
                 {
                     RemoveTuioContainer(container, *currentTime);
-                    PushBackValue(frame, AllocateIntNodeMemory(1u, 0), (int)container);
+                    PushBackValue(frame, AllocateContainerNode(cursors), (int)container);
                 }
             }
             UnlockContainerList(client, cursors);
@@ -512,6 +512,11 @@ internal unsafe partial class Module1
             }
         }
         ClearNodeList(frame);
+    }
+
+    internal static void* AllocateContainerNode(bool cursors)
+    {
+        return cursors ? (void*)AllocateCursorNodeMemory(1u, 0) : AllocateObjectNodeMemory(1u, 0);
     }
 
     internal static bool ContainsValue(void* list, int value)
@@ -560,7 +565,7 @@ internal unsafe partial class Module1
             container = cursors
                 ? (TUIO.TuioContainer*)NewTuioCursor(currentTime, si, NextCursorId(client), xp, yp)
                 : (TUIO.TuioContainer*)NewTuioObject(currentTime, si, GetTuioObjectSymbolId((TUIO.TuioObject*)staged), xp, yp, GetTuioObjectAngle((TUIO.TuioObject*)staged));
-            PushBackValue(list, AllocateIntNodeMemory(1u, 0), (int)container);
+            PushBackValue(list, AllocateContainerNode(cursors), (int)container);
         }
         else
         {
