@@ -205,15 +205,7 @@ internal unsafe partial class Module1
         uint handle = socket(2, 2, 17);
         *(int*)udp = 0;
         *IntFieldAt(udp, 4) = (int)handle;
-        sockaddr* address = (sockaddr*)@new(16u);
-        *(long*)address = 0L;
-        *(long*)((byte*)address + 8) = 0L;
-        *(ushort*)address = 2;
-        *(ushort*)((byte*)address + 2) = htons((ushort)*IntFieldAt(endpoint, 4));
-        *IntFieldAt(address, 4) = ReadBigEndian((sbyte*)endpoint);
-        int result = bind(handle, address, 16);
-        @delete(address);
-        if (result != 0)
+        if (BindSocket(handle, endpoint) != 0)
         {
             closesocket(handle);
             RaiseException("unable to bind udp socket");
@@ -225,6 +217,22 @@ internal unsafe partial class Module1
         *IntFieldAt(udp, 12) = (int)listener;
         AttachSocketListener((SocketReceiveMultiplexer*)((byte*)udp + 8), (UdpSocket*)udp, listener);
         return udp;
+    }
+
+    /// <summary>
+    /// Binds to the endpoint through a sockaddr_in, whose port and address are big-endian.
+    /// </summary>
+    internal static int BindSocket(uint handle, IpEndpointName* endpoint)
+    {
+        sockaddr* address = (sockaddr*)@new(16u);
+        *(long*)address = 0L;
+        *(long*)((byte*)address + 8) = 0L;
+        *(ushort*)address = 2;
+        *(ushort*)((byte*)address + 2) = htons((ushort)*IntFieldAt(endpoint, 4));
+        *IntFieldAt(address, 4) = ReadBigEndian((sbyte*)endpoint);
+        int result = bind(handle, address, 16);
+        @delete(address);
+        return result;
     }
 
     /// <summary>

@@ -54,13 +54,9 @@ internal unsafe partial class Module1
     {
         uint listener = socket(2, 1, 6);
         uint nonBlocking = 1u;
-        sockaddr* address = (sockaddr*)@new(16u);
-        *(long*)address = 0L;
-        *(long*)((byte*)address + 8) = 0L;
-        *(ushort*)address = 2;
-        *(ushort*)((byte*)address + 2) = htons((ushort)port);
-        bool listening = bind(listener, address, 16) == 0 && listen(listener, 1) == 0 && ioctlsocket(listener, unchecked((int)0x8004667E), &nonBlocking) == 0;
-        @delete(address);
+        IpEndpointName* endpoint = InitEndpoint((IpEndpointName*)@new(8u), 0u, port);
+        bool listening = BindSocket(listener, endpoint) == 0 && listen(listener, 1) == 0 && ioctlsocket(listener, unchecked((int)0x8004667E), &nonBlocking) == 0;
+        @delete(endpoint);
         *IntFieldAt(server, 64) = 1;
         *IntFieldAt(server, 1096) = (int)listener;
         SetSocketFlag(server, listening);
