@@ -109,8 +109,8 @@ partial class Module1
     }
 
     /// <summary>
-    /// FIONBIO (0x8004667E): *argp != 0 makes the socket non-blocking. FIONREAD (0x4004667F):
-    /// *argp gets the bytes waiting. Other commands fail with WSAEINVAL.
+    /// FIONBIO (0x8004667E): *argp != 0 makes the socket non-blocking. Other commands fail with
+    /// WSAEINVAL.
     /// </summary>
     internal static unsafe int ioctlsocket(uint s, int cmd, uint* argp)
     {
@@ -118,7 +118,6 @@ partial class Module1
         {
             if (argp == null) throw new SocketException(10014);
             if (cmd == unchecked((int)0x8004667E)) socket.Blocking = *argp == 0;
-            else if (cmd == 0x4004667F) *argp = (uint)socket.Available;
             else throw new SocketException(10022);
             return 0;
         });
