@@ -80,14 +80,16 @@ partial class Module1
     }
     /// <summary>
     /// The target takes the same implementation pointer as the source, and its reference count is
-    /// raised so both locales share it.
+    /// raised so both locales share it; the count of the one the target held is lowered.
     /// </summary>
     [System.Runtime.CompilerServices.SpecialName]
     internal static unsafe std.locale* AssignLocale(std.locale* target, std.locale* _Right)
     {
         int impl = *(int*)_Right;
+        int old = *(int*)target;
         *(int*)target = impl;
         AddLocaleReference(impl);
+        ReleaseLocaleReference(old);
         return target;
     }
     internal static unsafe void RaiseSystemError(std.system_error* error)

@@ -62,6 +62,17 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
+    /// Lowers the reference count and frees the implementation once no locale holds it.
+    /// </summary>
+    internal static void ReleaseLocaleReference(int impl)
+    {
+        if (impl != 0 && Interlocked.Decrement(ref *(int*)(impl + 4)) == 0)
+        {
+            @delete((void*)impl);
+        }
+    }
+
+    /// <summary>
     /// Sets the format flags, at offset 16, under the mask and returns the old ones.
     /// </summary>
     internal static int bzp(std.ios_base* iosbase, int flags, int mask)
