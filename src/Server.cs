@@ -16,9 +16,9 @@ internal unsafe partial class Module1
     /// </summary>
     internal static AppContainer* InitAppContainer(AppContainer* app)
     {
-        InitCursorVector((std.oo*)app);
+        InitCursorVector((std.CursorVector*)app);
         *IntFieldAt(app, 16) = CreateMutex(null, false, null);
-        InitEmptyString((std.cc*)((byte*)app + 20));
+        InitEmptyString((std.@string*)((byte*)app + 20));
         return app;
     }
 
@@ -30,11 +30,11 @@ internal unsafe partial class Module1
         BasicCursor* cursor = (BasicCursor*)((byte*)app + 20);
         sbyte* name = NewText(CursorEventNames[kind]);
         WaitForSingleObject(*IntFieldAt(app, 16), uint.MaxValue);
-        AssignCString((std.cc*)cursor, name);
+        AssignCString((std.@string*)cursor, name);
         *IntFieldAt(cursor, 28) = GetContainerSessionId((TUIO.TuioContainer*)tcur);
         *(float*)((byte*)cursor + 32) = GetTuioPointX((TUIO.TuioPoint*)((byte*)tcur + 4));
         *(float*)((byte*)cursor + 36) = GetTuioPointY((TUIO.TuioPoint*)((byte*)tcur + 4));
-        PushBackCursor((std.oo*)app, cursor);
+        PushBackCursor((std.CursorVector*)app, cursor);
         ReleaseMutex(*IntFieldAt(app, 16));
         @delete(name);
     }
@@ -75,7 +75,7 @@ internal unsafe partial class Module1
         {
             return;
         }
-        c.nf* line = (c.nf*)((byte*)server + 68);
+        c.CharBuffer1024* line = (c.CharBuffer1024*)((byte*)server + 68);
         uint client = (uint)*IntFieldAt(server, 1100);
         if (GetSocketState(server) == 1)
         {
@@ -99,11 +99,11 @@ internal unsafe partial class Module1
             }
         }
         WaitForSingleObject(*IntFieldAt(app, 16), uint.MaxValue);
-        for (uint i = 0u; i < GetCursorCount((std.oo*)app) && GetSocketState(server) != 1; i++)
+        for (uint i = 0u; i < GetCursorCount((std.CursorVector*)app) && GetSocketState(server) != 1; i++)
         {
-            BasicCursor* cursor = GetCursorAt((std.oo*)app, i);
+            BasicCursor* cursor = GetCursorAt((std.CursorVector*)app, i);
             sbyte* values = NewText(string.Format(CultureInfo.InvariantCulture, " {0} {1} {2}\n", *IntFieldAt(cursor, 28), *(float*)((byte*)cursor + 32), *(float*)((byte*)cursor + 36)));
-            CopyToBuffer1024(line, GetStringData((std.cc*)cursor));
+            CopyToBuffer1024(line, GetStringData((std.@string*)cursor));
             AppendToBuffer1024(line, values);
             @delete(values);
             if (send(client, (sbyte*)line, (int)GetStringLength((sbyte*)line), 0) < 0)
@@ -112,7 +112,7 @@ internal unsafe partial class Module1
                 Log("client disconnected");
             }
         }
-        DestroyCursorRange((std.oo*)app, (BasicCursor*)*(int*)app, (BasicCursor*)*IntFieldAt(app, 4));
+        DestroyCursorRange((std.CursorVector*)app, (BasicCursor*)*(int*)app, (BasicCursor*)*IntFieldAt(app, 4));
         *IntFieldAt(app, 4) = *(int*)app;
         ReleaseMutex(*IntFieldAt(app, 16));
     }

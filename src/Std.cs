@@ -140,9 +140,9 @@ internal unsafe partial class Module1
         return (BasicCursor*)AllocateArray(count, CursorSize);
     }
 
-    internal static std.cc* bvl(uint count, int hint)
+    internal static std.@string* bvl(uint count, int hint)
     {
-        return (std.cc*)AllocateArray(count, StringObjectSize);
+        return (std.@string*)AllocateArray(count, StringObjectSize);
     }
 
     internal static char* bou(uint count, int hint)
@@ -175,7 +175,7 @@ internal unsafe partial class Module1
         return (std.CursorNode._Node*)AllocateArray(count, 12u);
     }
 
-    internal static sbyte* GetStringData(std.cc* str)
+    internal static sbyte* GetStringData(std.@string* str)
     {
         return 16u <= (uint)*IntFieldAt(str, StringCapacityOffset) ? (sbyte*)*(int*)str : (sbyte*)str;
     }
@@ -184,7 +184,7 @@ internal unsafe partial class Module1
     /// Makes room for size characters; their old contents are not kept. A new heap block holds
     /// size rounded up to 15 mod 16, or half again the old capacity when that is more.
     /// </summary>
-    internal static sbyte* ReserveString(std.cc* str, uint size)
+    internal static sbyte* ReserveString(std.@string* str, uint size)
     {
         uint capacity = (uint)*IntFieldAt(str, StringCapacityOffset);
         if (GetMaxStringSize(str) < size)
@@ -203,7 +203,7 @@ internal unsafe partial class Module1
         return GetStringData(str);
     }
 
-    internal static std.cc* SetStringSize(std.cc* str, uint size)
+    internal static std.@string* SetStringSize(std.@string* str, uint size)
     {
         *IntFieldAt(str, StringSizeOffset) = (int)size;
         GetStringData(str)[size] = 0;
@@ -213,7 +213,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Assigns count characters from ptr, which may point into this string's own text.
     /// </summary>
-    internal static std.cc* bnq(std.cc* str, sbyte* ptr, uint count)
+    internal static std.@string* bnq(std.@string* str, sbyte* ptr, uint count)
     {
         if (IsPointerInString(str, ptr))
         {
@@ -227,7 +227,7 @@ internal unsafe partial class Module1
     /// Assigns at most count characters of right from pos on; pos past its end raises
     /// out_of_range. A string assigned from itself keeps that part in place.
     /// </summary>
-    internal static std.cc* bnq(std.cc* str, std.cc* right, uint pos, uint count)
+    internal static std.@string* bnq(std.@string* str, std.@string* right, uint pos, uint count)
     {
         uint size = GetStringLength(right);
         if (size < pos)
@@ -249,7 +249,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// The wide form of bnq: 7 characters fit inline, more move to a heap block.
     /// </summary>
-    internal static std.da* bnx(std.da* str, std.da* right, uint pos, uint count)
+    internal static std.wstring* bnx(std.wstring* str, std.wstring* right, uint pos, uint count)
     {
         uint size = GetWideStringLength(right);
         if (size < pos)
@@ -278,7 +278,7 @@ internal unsafe partial class Module1
     /// Makes room for count more cursors. A new buffer takes copies of the cursors, and the old
     /// ones are destroyed and freed.
     /// </summary>
-    internal static void bsy(std.oo* vector, uint count)
+    internal static void bsy(std.CursorVector* vector, uint count)
     {
         uint size = GetCursorCount(vector);
         if (GetCursorCapacity(vector) - size < count)
@@ -287,7 +287,7 @@ internal unsafe partial class Module1
             {
                 RaiseException("vector<T> too long");
             }
-            std.ot* allocator = (std.ot*)((byte*)vector + AllocatorOffset);
+            std.BasicCursorAllocator* allocator = (std.BasicCursorAllocator*)((byte*)vector + AllocatorOffset);
             uint capacity = GetCursorGrowth(vector, size + count);
             BasicCursor* buffer = AllocateCursorBuffer(allocator, capacity);
             BasicCursor* first = (BasicCursor*)*(int*)vector;
@@ -307,7 +307,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Same as bsy for strings, which are moved into the new buffer.
     /// </summary>
-    internal static void bti(std.oq* list, uint count)
+    internal static void bti(std.StringVector* list, uint count)
     {
         uint size = GetStringListCount(list);
         if (GetStringListCapacity(list) - size < count)
@@ -316,14 +316,14 @@ internal unsafe partial class Module1
             {
                 RaiseException("vector<T> too long");
             }
-            std.ov* allocator = (std.ov*)((byte*)list + AllocatorOffset);
+            std.StringAllocator* allocator = (std.StringAllocator*)((byte*)list + AllocatorOffset);
             uint capacity = GetStringListGrowth(list, size + count);
-            std.cc* buffer = AllocateStringBuffer(allocator, capacity);
-            std.cc* first = (std.cc*)*(int*)list;
-            InsertStringsAt(list, first, (std.cc*)*IntFieldAt(list, 4), buffer);
+            std.@string* buffer = AllocateStringBuffer(allocator, capacity);
+            std.@string* first = (std.@string*)*(int*)list;
+            InsertStringsAt(list, first, (std.@string*)*IntFieldAt(list, 4), buffer);
             if (first != null)
             {
-                DestroyStringRange(list, first, (std.cc*)*IntFieldAt(list, 4));
+                DestroyStringRange(list, first, (std.@string*)*IntFieldAt(list, 4));
                 FreeStringBuffer(allocator, first, GetStringListCapacity(list));
             }
             bzo((std._Container_base0*)list);
@@ -338,12 +338,12 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void bsc(BasicCursor* cursor)
     {
-        ReleaseString((std.cc*)cursor);
+        ReleaseString((std.@string*)cursor);
     }
 
     internal static void brr(BasicCursor* dest, BasicCursor* source)
     {
-        AssignString((std.cc*)dest, (std.cc*)source);
+        AssignString((std.@string*)dest, (std.@string*)source);
         memmove((byte*)dest + StringObjectSize, (byte*)source + StringObjectSize, CursorSize - StringObjectSize);
     }
 
@@ -351,13 +351,13 @@ internal unsafe partial class Module1
     {
         for (; first != last; first = (BasicCursor*)((byte*)first + CursorSize), dest = (BasicCursor*)((byte*)dest + CursorSize))
         {
-            AssignStringFromRef((std.cc*)dest, (std.cc*)first);
+            AssignStringFromRef((std.@string*)dest, (std.@string*)first);
             memmove((byte*)dest + StringObjectSize, (byte*)first + StringObjectSize, CursorSize - StringObjectSize);
         }
         return dest;
     }
 
-    internal static BasicCursor* bwb(BasicCursor* first, BasicCursor* last, BasicCursor* dest, std.ot* allocator, int hint, std._Nonscalar_ptr_iterator_tag tag)
+    internal static BasicCursor* bwb(BasicCursor* first, BasicCursor* last, BasicCursor* dest, std.BasicCursorAllocator* allocator, int hint, std._Nonscalar_ptr_iterator_tag tag)
     {
         for (; first != last; first = (BasicCursor*)((byte*)first + CursorSize), dest = (BasicCursor*)((byte*)dest + CursorSize))
         {
@@ -366,9 +366,9 @@ internal unsafe partial class Module1
         return dest;
     }
 
-    internal static std.cc* bwe(std.cc* first, std.cc* last, std.cc* dest, std.ov* allocator, int hint, std._Nonscalar_ptr_iterator_tag tag)
+    internal static std.@string* bwe(std.@string* first, std.@string* last, std.@string* dest, std.StringAllocator* allocator, int hint, std._Nonscalar_ptr_iterator_tag tag)
     {
-        for (; first != last; first = (std.cc*)((byte*)first + StringObjectSize), dest = (std.cc*)((byte*)dest + StringObjectSize))
+        for (; first != last; first = (std.@string*)((byte*)first + StringObjectSize), dest = (std.@string*)((byte*)dest + StringObjectSize))
         {
             AssignStringCopy(dest, first);
         }

@@ -72,7 +72,7 @@ internal unsafe partial class Module1
     /// A capacity of 16 or more means offset 0 holds a heap pointer that this string owns. Either
     /// way the string ends up empty and inline.
     /// </summary>
-    internal static void ReleaseString(std.cc* str)
+    internal static void ReleaseString(std.@string* str)
     {
         if (16u <= (uint)*IntFieldAt(str, StringCapacityOffset))
         {
@@ -81,7 +81,7 @@ internal unsafe partial class Module1
         InitEmptyString(str);
     }
 
-    internal static std.cc* AssignString(std.cc* str, std.cc* right)
+    internal static std.@string* AssignString(std.@string* str, std.@string* right)
     {
         // The destination may be uninitialised memory, for example a slot being constructed, so it
         // is reset before the copy reads its fields.
@@ -90,17 +90,17 @@ internal unsafe partial class Module1
         return str;
     }
 
-    internal static uint GetStringLength(std.cc* str)
+    internal static uint GetStringLength(std.@string* str)
     {
         return (uint)*IntFieldAt(str, StringSizeOffset);
     }
 
-    internal static std.ej* ConstructAllocator(std.ej* allocator, std.ds* source)
+    internal static std.StringBase* ConstructAllocator(std.StringBase* allocator, std.CharAllocator* source)
     {
         return allocator;
     }
 
-    internal static void DestroyAllocator(std.ej* allocator)
+    internal static void DestroyAllocator(std.StringBase* allocator)
     {
     }
 
@@ -108,7 +108,7 @@ internal unsafe partial class Module1
     /// The wide string uses the same layout with 2-byte characters. Capacity 7 is inline, and 8 or
     /// more means a heap pointer at offset 0.
     /// </summary>
-    internal static std.da* AssignWideString(std.da* str, std.da* right)
+    internal static std.wstring* AssignWideString(std.wstring* str, std.wstring* right)
     {
         *IntFieldAt(str, StringCapacityOffset) = 7;
         *IntFieldAt(str, StringSizeOffset) = 0;
@@ -117,7 +117,7 @@ internal unsafe partial class Module1
         return str;
     }
 
-    internal static void ReleaseWideString(std.da* str)
+    internal static void ReleaseWideString(std.wstring* str)
     {
         if (8u <= (uint)*IntFieldAt(str, StringCapacityOffset))
         {
@@ -128,12 +128,12 @@ internal unsafe partial class Module1
         *(short*)str = 0;
     }
 
-    internal static uint GetWideStringLength(std.da* str)
+    internal static uint GetWideStringLength(std.wstring* str)
     {
         return (uint)*IntFieldAt(str, StringSizeOffset);
     }
 
-    internal static void DeallocateBuffer(std.ds* allocator, sbyte* ptr, uint count)
+    internal static void DeallocateBuffer(std.CharAllocator* allocator, sbyte* ptr, uint count)
     {
         @delete((void*)ptr);
     }
@@ -142,59 +142,59 @@ internal unsafe partial class Module1
     /// Writes the terminator at newSize in whichever buffer is active. The caller must keep newSize
     /// at or below the capacity.
     /// </summary>
-    internal static void ResizeWideString(std.da* str, uint newSize)
+    internal static void ResizeWideString(std.wstring* str, uint newSize)
     {
         *IntFieldAt(str, StringSizeOffset) = (int)newSize;
         char* buffer = 8u <= (uint)*IntFieldAt(str, StringCapacityOffset) ? (char*)*(int*)str : (char*)str;
         buffer[newSize] = '\0';
     }
 
-    internal static std.fe* InitWideAllocator(std.fe* allocator, std.fc* source)
+    internal static std.WideStringBase* InitWideAllocator(std.WideStringBase* allocator, std.WideCharAllocator* source)
     {
         return allocator;
     }
 
-    internal static void DestroyWideAllocator(std.fe* allocator)
+    internal static void DestroyWideAllocator(std.WideStringBase* allocator)
     {
     }
 
-    internal static uint GetMaxStringSize(std.cc* str)
+    internal static uint GetMaxStringSize(std.@string* str)
     {
         return 4294967294u;
     }
 
-    internal static uint GetMaxWideSize(std.da* str)
+    internal static uint GetMaxWideSize(std.wstring* str)
     {
         return 2147483646u;
     }
 
-    internal static void DeallocateWideBuffer(std.fc* allocator, char* ptr, uint count)
+    internal static void DeallocateWideBuffer(std.WideCharAllocator* allocator, char* ptr, uint count)
     {
         @delete((void*)ptr);
     }
 
-    internal static uint GetMaxAllocSize(std.ds* allocator)
+    internal static uint GetMaxAllocSize(std.CharAllocator* allocator)
     {
         return uint.MaxValue;
     }
 
-    internal static char* AllocateWideBuffer(std.fc* allocator, uint count)
+    internal static char* AllocateWideBuffer(std.WideCharAllocator* allocator, uint count)
     {
         return bou(count, 0);
     }
 
-    internal static uint GetMaxWideAllocCount(std.fc* allocator)
+    internal static uint GetMaxWideAllocCount(std.WideCharAllocator* allocator)
     {
         return 2147483647u;
     }
 
-    internal static std.lv* AssignChar(std.lv* target, sbyte ch)
+    internal static std.CharValue* AssignChar(std.CharValue* target, sbyte ch)
     {
         *(sbyte*)target = ch;
         return target;
     }
 
-    internal static std.lv* AssignCharCopy(std.lv* target, sbyte ch)
+    internal static std.CharValue* AssignCharCopy(std.CharValue* target, sbyte ch)
     {
         *(sbyte*)target = ch;
         return target;
@@ -317,7 +317,7 @@ internal unsafe partial class Module1
     /// The size argument must match the real size of the destination buffer. The secure copy
     /// functions use it to refuse text that would not fit.
     /// </summary>
-    internal static int CopyToBuffer64(c.gm* dest, sbyte* source)
+    internal static int CopyToBuffer64(c.CharBuffer64* dest, sbyte* source)
     {
         return strcpy_s((sbyte*)dest, 64u, source);
     }
@@ -325,22 +325,22 @@ internal unsafe partial class Module1
     /// <summary>
     /// Appends at most count characters within the 4096-byte limit.
     /// </summary>
-    internal static int AppendToBuffer4096(c.nh* dest, sbyte* source, uint count)
+    internal static int AppendToBuffer4096(c.CharBuffer4096* dest, sbyte* source, uint count)
     {
         return strncat_s((sbyte*)dest, 4096u, source, count);
     }
 
-    internal static int AppendToBuffer4128(c.ni* dest, sbyte* source, uint count)
+    internal static int AppendToBuffer4128(c.CharBuffer4128* dest, sbyte* source, uint count)
     {
         return strncat_s((sbyte*)dest, 4128u, source, count);
     }
 
-    internal static int CopyToBuffer1024(c.nf* dest, sbyte* source)
+    internal static int CopyToBuffer1024(c.CharBuffer1024* dest, sbyte* source)
     {
         return strcpy_s((sbyte*)dest, 1024u, source);
     }
 
-    internal static int AppendToBuffer1024(c.nf* dest, sbyte* source)
+    internal static int AppendToBuffer1024(c.CharBuffer1024* dest, sbyte* source)
     {
         return strcat_s((sbyte*)dest, 1024u, source);
     }
@@ -401,7 +401,7 @@ internal unsafe partial class Module1
     /// Capacity 15 marks the inline buffer, with 15 characters plus a terminator. This must run on
     /// raw memory before any assign call reads the capacity field.
     /// </summary>
-    internal static std.cc* InitEmptyString(std.cc* str)
+    internal static std.@string* InitEmptyString(std.@string* str)
     {
         *IntFieldAt(str, StringCapacityOffset) = 15;
         *IntFieldAt(str, StringSizeOffset) = 0;
@@ -409,26 +409,26 @@ internal unsafe partial class Module1
         return str;
     }
 
-    internal static std.cc* InitStringFromPointer(std.cc* str, sbyte* ptr)
+    internal static std.@string* InitStringFromPointer(std.@string* str, sbyte* ptr)
     {
         InitEmptyString(str);
         AssignFromCString(str, ptr);
         return str;
     }
 
-    internal static std.cc* AssignStringCopy(std.cc* str, std.cc* right)
+    internal static std.@string* AssignStringCopy(std.@string* str, std.@string* right)
     {
         InitEmptyString(str);
         MoveStringAssign(str, right);
         return str;
     }
 
-    internal static std.cc* AssignCString(std.cc* str, sbyte* ptr)
+    internal static std.@string* AssignCString(std.@string* str, sbyte* ptr)
     {
         return AssignFromCString(str, ptr);
     }
 
-    internal static std.oo* InitCursorVector(std.oo* vector)
+    internal static std.CursorVector* InitCursorVector(std.CursorVector* vector)
     {
         *(int*)vector = 0;
         *IntFieldAt(vector, 4) = 0;
@@ -441,9 +441,9 @@ internal unsafe partial class Module1
     /// storage, so the index is taken before the growth call and the source pointer is rebuilt from
     /// it afterwards.
     /// </summary>
-    internal static void PushBackCursor(std.oo* vector, BasicCursor* value)
+    internal static void PushBackCursor(std.CursorVector* vector, BasicCursor* value)
     {
-        std.ot* allocator = (std.ot*)((byte*)vector + AllocatorOffset);
+        std.BasicCursorAllocator* allocator = (std.BasicCursorAllocator*)((byte*)vector + AllocatorOffset);
         if (IsCursorInRange(vector, value))
         {
             int index = (int)(((byte*)value - (byte*)*(int*)vector) / CursorSize);
@@ -467,22 +467,22 @@ internal unsafe partial class Module1
         *IntFieldAt(vector, 4) += CursorSize;
     }
 
-    internal static void DisposeCursorVector(std.oo* vector)
+    internal static void DisposeCursorVector(std.CursorVector* vector)
     {
         FreeCursorVector(vector);
     }
 
-    internal static uint GetCursorCount(std.oo* vector)
+    internal static uint GetCursorCount(std.CursorVector* vector)
     {
         return (uint)((*IntFieldAt(vector, 4) - *(int*)vector) / CursorSize);
     }
 
-    internal static BasicCursor* GetCursorAt(std.oo* vector, uint pos)
+    internal static BasicCursor* GetCursorAt(std.CursorVector* vector, uint pos)
     {
         return (BasicCursor*)(*(int*)vector + (int)(pos * CursorSize));
     }
 
-    internal static std.oq* InitStringList(std.oq* list)
+    internal static std.StringVector* InitStringList(std.StringVector* list)
     {
         *(int*)list = 0;
         *IntFieldAt(list, 4) = 0;
@@ -490,28 +490,28 @@ internal unsafe partial class Module1
         return list;
     }
 
-    internal static void DisposeStringList(std.oq* list)
+    internal static void DisposeStringList(std.StringVector* list)
     {
         FreeStringList(list);
     }
 
-    internal static uint GetStringListCount(std.oq* list)
+    internal static uint GetStringListCount(std.StringVector* list)
     {
         return (uint)((*IntFieldAt(list, 4) - *(int*)list) / StringObjectSize);
     }
 
-    internal static std.cc* GetStringAt(std.oq* list, uint pos)
+    internal static std.@string* GetStringAt(std.StringVector* list, uint pos)
     {
-        return (std.cc*)(*(int*)list + (int)(pos * StringObjectSize));
+        return (std.@string*)(*(int*)list + (int)(pos * StringObjectSize));
     }
 
     /// <summary>
     /// Same self-aliasing rule as PushBackCursor: the index is taken before the growth call can
     /// move the storage.
     /// </summary>
-    internal static void PushBackString(std.oq* list, std.cc* value)
+    internal static void PushBackString(std.StringVector* list, std.@string* value)
     {
-        std.ov* allocator = (std.ov*)((byte*)list + AllocatorOffset);
+        std.StringAllocator* allocator = (std.StringAllocator*)((byte*)list + AllocatorOffset);
         if (IsStringInRange(list, value))
         {
             int index = (int)(((byte*)value - (byte*)*(int*)list) / StringObjectSize);
@@ -519,8 +519,8 @@ internal unsafe partial class Module1
             {
                 bti(list, 1u);
             }
-            std.cc* source = (std.cc*)((byte*)*(int*)list + index * StringObjectSize);
-            ConstructStringInPlace(allocator, (std.cc*)*IntFieldAt(list, 4), source);
+            std.@string* source = (std.@string*)((byte*)*(int*)list + index * StringObjectSize);
+            ConstructStringInPlace(allocator, (std.@string*)*IntFieldAt(list, 4), source);
         }
         else
         {
@@ -528,7 +528,7 @@ internal unsafe partial class Module1
             {
                 bti(list, 1u);
             }
-            ConstructStringInPlace(allocator, (std.cc*)*IntFieldAt(list, 4), value);
+            ConstructStringInPlace(allocator, (std.@string*)*IntFieldAt(list, 4), value);
         }
         *IntFieldAt(list, 4) += StringObjectSize;
     }
@@ -536,7 +536,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Takes ownership from right. Assigning a string to itself does nothing.
     /// </summary>
-    internal static std.cc* MoveStringAssign(std.cc* str, std.cc* right)
+    internal static std.@string* MoveStringAssign(std.@string* str, std.@string* right)
     {
         if (str != right)
         {
@@ -563,7 +563,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// ptr must be null-terminated. The length excludes the terminator.
     /// </summary>
-    internal static std.cc* AssignFromCString(std.cc* str, sbyte* ptr)
+    internal static std.@string* AssignFromCString(std.@string* str, sbyte* ptr)
     {
         sbyte* end = ptr;
         while (*end != 0)
@@ -574,18 +574,18 @@ internal unsafe partial class Module1
         return bnq(str, ptr, (uint)length);
     }
 
-    internal static std.ds* GetAllocatorRef(std.ds* allocator)
+    internal static std.CharAllocator* GetAllocatorRef(std.CharAllocator* allocator)
     {
         return allocator;
     }
 
-    internal static std.ox* GetVectorBegin(std.oo* vector, std.ox* iterator)
+    internal static std.CursorVectorIterator* GetVectorBegin(std.CursorVector* vector, std.CursorVectorIterator* iterator)
     {
         *(int*)iterator = *(int*)vector;
         return iterator;
     }
 
-    internal static std.ox* GetVectorEnd(std.oo* vector, std.ox* iterator)
+    internal static std.CursorVectorIterator* GetVectorEnd(std.CursorVector* vector, std.CursorVectorIterator* iterator)
     {
         *(int*)iterator = *IntFieldAt(vector, 4);
         return iterator;
@@ -595,7 +595,7 @@ internal unsafe partial class Module1
     /// The range is half-open, from begin inclusive to end exclusive, and compares the addresses as
     /// unsigned 32-bit values. An empty vector never contains the pointer.
     /// </summary>
-    internal static bool IsCursorInRange(std.oo* vector, BasicCursor* ptr)
+    internal static bool IsCursorInRange(std.CursorVector* vector, BasicCursor* ptr)
     {
         return (uint)ptr < (uint)*IntFieldAt(vector, 4) && (uint)*(int*)vector <= (uint)ptr;
     }
@@ -604,7 +604,7 @@ internal unsafe partial class Module1
     /// Every element is destroyed before the block is freed. All three pointers are then zeroed, so
     /// a second call does nothing.
     /// </summary>
-    internal static void FreeCursorVector(std.oo* vector)
+    internal static void FreeCursorVector(std.CursorVector* vector)
     {
         if (*(int*)vector != 0)
         {
@@ -617,11 +617,11 @@ internal unsafe partial class Module1
         *IntFieldAt(vector, 8) = 0;
     }
 
-    internal static void ReleaseCursorRange(std.oo* vector, BasicCursor* first, BasicCursor* last)
+    internal static void ReleaseCursorRange(std.CursorVector* vector, BasicCursor* first, BasicCursor* last)
     {
     }
 
-    internal static std.oy* InitCursorAllocVector(std.oy* vector, std.ot* allocator)
+    internal static std.CursorVectorBase* InitCursorAllocVector(std.CursorVectorBase* vector, std.BasicCursorAllocator* allocator)
     {
         *(int*)vector = 0;
         *IntFieldAt(vector, 4) = 0;
@@ -629,33 +629,33 @@ internal unsafe partial class Module1
         return vector;
     }
 
-    internal static void DisposeCursorAllocVector(std.oy* vector)
+    internal static void DisposeCursorAllocVector(std.CursorVectorBase* vector)
     {
     }
 
-    internal static std.ot* GetAllocatorHandle(std.ot* allocator)
-    {
-        return allocator;
-    }
-
-    internal static std.ot* AssignAllocator(std.ot* allocator, std.ot* other)
+    internal static std.BasicCursorAllocator* GetAllocatorHandle(std.BasicCursorAllocator* allocator)
     {
         return allocator;
     }
 
-    internal static std.oz* GetStringVectorBegin(std.oq* list, std.oz* iterator)
+    internal static std.BasicCursorAllocator* AssignAllocator(std.BasicCursorAllocator* allocator, std.BasicCursorAllocator* other)
+    {
+        return allocator;
+    }
+
+    internal static std.StringVectorIterator* GetStringVectorBegin(std.StringVector* list, std.StringVectorIterator* iterator)
     {
         *(int*)iterator = *(int*)list;
         return iterator;
     }
 
-    internal static std.oz* GetStringVectorEnd(std.oq* list, std.oz* iterator)
+    internal static std.StringVectorIterator* GetStringVectorEnd(std.StringVector* list, std.StringVectorIterator* iterator)
     {
         *(int*)iterator = *IntFieldAt(list, 4);
         return iterator;
     }
 
-    internal static bool IsStringInRange(std.oq* list, std.cc* ptr)
+    internal static bool IsStringInRange(std.StringVector* list, std.@string* ptr)
     {
         return (uint)ptr < (uint)*IntFieldAt(list, 4) && (uint)*(int*)list <= (uint)ptr;
     }
@@ -663,12 +663,12 @@ internal unsafe partial class Module1
     /// <summary>
     /// Each string is released, which frees its heap text, before the array itself is freed.
     /// </summary>
-    internal static void FreeStringList(std.oq* list)
+    internal static void FreeStringList(std.StringVector* list)
     {
         if (*(int*)list != 0)
         {
             bzo((std._Container_base0*)list);
-            DestroyStringRange(list, (std.cc*)*(int*)list, (std.cc*)*IntFieldAt(list, 4));
+            DestroyStringRange(list, (std.@string*)*(int*)list, (std.@string*)*IntFieldAt(list, 4));
             @delete((void*)*(int*)list);
         }
         *(int*)list = 0;
@@ -676,11 +676,11 @@ internal unsafe partial class Module1
         *IntFieldAt(list, 8) = 0;
     }
 
-    internal static void ReleaseStringRange(std.oq* list, std.cc* first, std.cc* last)
+    internal static void ReleaseStringRange(std.StringVector* list, std.@string* first, std.@string* last)
     {
     }
 
-    internal static std.pa* InitStringAllocVector(std.pa* vector, std.ov* allocator)
+    internal static std.StringVectorBase* InitStringAllocVector(std.StringVectorBase* vector, std.StringAllocator* allocator)
     {
         *(int*)vector = 0;
         *IntFieldAt(vector, 4) = 0;
@@ -688,41 +688,41 @@ internal unsafe partial class Module1
         return vector;
     }
 
-    internal static void DisposeStringAllocVector(std.pa* vector)
+    internal static void DisposeStringAllocVector(std.StringVectorBase* vector)
     {
     }
 
-    internal static std.ov* GetStringAllocator(std.ov* allocator)
-    {
-        return allocator;
-    }
-
-    internal static std.ov* AssignStringAllocator(std.ov* allocator, std.ov* other)
+    internal static std.StringAllocator* GetStringAllocator(std.StringAllocator* allocator)
     {
         return allocator;
     }
 
-    internal static std.cc* AssignStringCopyFrom(std.cc* str, std.cc* right)
+    internal static std.StringAllocator* AssignStringAllocator(std.StringAllocator* allocator, std.StringAllocator* other)
+    {
+        return allocator;
+    }
+
+    internal static std.@string* AssignStringCopyFrom(std.@string* str, std.@string* right)
     {
         return bnq(str, right, 0u, uint.MaxValue);
     }
 
-    internal static std.ds* GetStringAllocatorRef(std.cc* str, std.ds* allocator)
+    internal static std.CharAllocator* GetStringAllocatorRef(std.@string* str, std.CharAllocator* allocator)
     {
         return allocator;
     }
 
-    internal static uint GetCursorCapacity(std.oo* vector)
+    internal static uint GetCursorCapacity(std.CursorVector* vector)
     {
         return (uint)((*IntFieldAt(vector, 8) - *(int*)vector) / CursorSize);
     }
 
-    internal static uint GetMaxCursorCount(std.oo* vector)
+    internal static uint GetMaxCursorCount(std.CursorVector* vector)
     {
         return 67108863u;
     }
 
-    internal static void DestroyCursorRange(std.oo* vector, BasicCursor* first, BasicCursor* last)
+    internal static void DestroyCursorRange(std.CursorVector* vector, BasicCursor* first, BasicCursor* last)
     {
         for (BasicCursor* cursor = first; cursor != last; cursor = (BasicCursor*)((byte*)cursor + CursorSize))
         {
@@ -735,7 +735,7 @@ internal unsafe partial class Module1
     /// (uint.MaxValue / 64), grown becomes 0 and the requested count is used instead. The requested
     /// count also wins whenever it is larger.
     /// </summary>
-    internal static uint GetCursorGrowth(std.oo* vector, uint count)
+    internal static uint GetCursorGrowth(std.CursorVector* vector, uint count)
     {
         uint capacity = GetCursorCapacity(vector);
         uint half = capacity >> 1;
@@ -743,24 +743,24 @@ internal unsafe partial class Module1
         return grown < count ? count : grown;
     }
 
-    internal static void FreeCursorBuffer(std.ot* allocator, BasicCursor* ptr, uint count)
+    internal static void FreeCursorBuffer(std.BasicCursorAllocator* allocator, BasicCursor* ptr, uint count)
     {
         @delete((void*)ptr);
     }
 
-    internal static uint GetStringListCapacity(std.oq* list)
+    internal static uint GetStringListCapacity(std.StringVector* list)
     {
         return (uint)((*IntFieldAt(list, 8) - *(int*)list) / StringObjectSize);
     }
 
-    internal static uint GetMaxStringListSize(std.oq* list)
+    internal static uint GetMaxStringListSize(std.StringVector* list)
     {
         return 153391689u;
     }
 
-    internal static void DestroyStringRange(std.oq* list, std.cc* first, std.cc* last)
+    internal static void DestroyStringRange(std.StringVector* list, std.@string* first, std.@string* last)
     {
-        for (std.cc* str = first; str != last; str = (std.cc*)((byte*)str + StringObjectSize))
+        for (std.@string* str = first; str != last; str = (std.@string*)((byte*)str + StringObjectSize))
         {
             ReleaseString(str);
         }
@@ -769,7 +769,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Same 1.5x rule, capped at 153391689, which is the string element limit.
     /// </summary>
-    internal static uint GetStringListGrowth(std.oq* list, uint count)
+    internal static uint GetStringListGrowth(std.StringVector* list, uint count)
     {
         uint capacity = GetStringListCapacity(list);
         uint half = capacity >> 1;
@@ -777,34 +777,34 @@ internal unsafe partial class Module1
         return grown < count ? count : grown;
     }
 
-    internal static void FreeStringBuffer(std.ov* allocator, std.cc* ptr, uint count)
+    internal static void FreeStringBuffer(std.StringAllocator* allocator, std.@string* ptr, uint count)
     {
         @delete((void*)ptr);
     }
 
-    internal static std.ox* InitCursorIterator(std.ox* iterator, BasicCursor* target, std._Container_base0* container)
+    internal static std.CursorVectorIterator* InitCursorIterator(std.CursorVectorIterator* iterator, BasicCursor* target, std._Container_base0* container)
     {
         *(BasicCursor**)iterator = target;
         return iterator;
     }
 
-    internal static bool CursorIteratorNotEqual(std.ol* left, std.ol* right)
+    internal static bool CursorIteratorNotEqual(std.CursorVectorConstIterator* left, std.CursorVectorConstIterator* right)
     {
         return *(int*)left != *(int*)right;
     }
 
-    internal static std.oz* InitStringVectorIterator(std.oz* iterator, std.cc* target, std._Container_base0* container)
+    internal static std.StringVectorIterator* InitStringVectorIterator(std.StringVectorIterator* iterator, std.@string* target, std._Container_base0* container)
     {
-        *(std.cc**)iterator = target;
+        *(std.@string**)iterator = target;
         return iterator;
     }
 
-    internal static bool StringIteratorNotEqual(std.om* left, std.om* right)
+    internal static bool StringIteratorNotEqual(std.StringVectorConstIterator* left, std.StringVectorConstIterator* right)
     {
         return *(int*)left != *(int*)right;
     }
 
-    internal static std.cc* AssignStringFromRef(std.cc* str, std.cc* right)
+    internal static std.@string* AssignStringFromRef(std.@string* str, std.@string* right)
     {
         return bnq(str, right, 0u, uint.MaxValue);
     }
@@ -813,7 +813,7 @@ internal unsafe partial class Module1
     /// A null pointer returns false. The terminator byte at index size does not count as inside the
     /// string.
     /// </summary>
-    internal static bool IsPointerInString(std.cc* str, sbyte* ptr)
+    internal static bool IsPointerInString(std.@string* str, sbyte* ptr)
     {
         if (ptr != null)
         {
@@ -826,62 +826,62 @@ internal unsafe partial class Module1
         return false;
     }
 
-    internal static BasicCursor* AllocateCursorBuffer(std.ot* allocator, uint count)
+    internal static BasicCursor* AllocateCursorBuffer(std.BasicCursorAllocator* allocator, uint count)
     {
         return bvk(count, 0);
     }
 
-    internal static uint GetMaxCursorAllocCount(std.ot* allocator)
+    internal static uint GetMaxCursorAllocCount(std.BasicCursorAllocator* allocator)
     {
         return 67108863u;
     }
 
-    internal static std.cc* AllocateStringBuffer(std.ov* allocator, uint count)
+    internal static std.@string* AllocateStringBuffer(std.StringAllocator* allocator, uint count)
     {
         return bvl(count, 0);
     }
 
-    internal static uint GetMaxStringAllocCount(std.ov* allocator)
+    internal static uint GetMaxStringAllocCount(std.StringAllocator* allocator)
     {
         return 153391689u;
     }
 
-    internal static std.ol* InitCursorIteratorFromPtr(std.ol* iterator, BasicCursor* target, std._Container_base0* container)
+    internal static std.CursorVectorConstIterator* InitCursorIteratorFromPtr(std.CursorVectorConstIterator* iterator, BasicCursor* target, std._Container_base0* container)
     {
         *(BasicCursor**)iterator = target;
         return iterator;
     }
 
-    internal static bool CursorIteratorEquals(std.ol* left, std.ol* right)
+    internal static bool CursorIteratorEquals(std.CursorVectorConstIterator* left, std.CursorVectorConstIterator* right)
     {
         return *(int*)left == *(int*)right;
     }
 
-    internal static std.om* InitStringIterator(std.om* iterator, std.cc* target, std._Container_base0* container)
+    internal static std.StringVectorConstIterator* InitStringIterator(std.StringVectorConstIterator* iterator, std.@string* target, std._Container_base0* container)
     {
-        *(std.cc**)iterator = target;
+        *(std.@string**)iterator = target;
         return iterator;
     }
 
-    internal static bool StringIteratorEquals(std.om* left, std.om* right)
+    internal static bool StringIteratorEquals(std.StringVectorConstIterator* left, std.StringVectorConstIterator* right)
     {
         return *(int*)left == *(int*)right;
     }
 
-    internal static void CopyCursorIterator(std.ol* target, std.ol* source)
+    internal static void CopyCursorIterator(std.CursorVectorConstIterator* target, std.CursorVectorConstIterator* source)
     {
     }
 
-    internal static void CopyStringIterator(std.om* target, std.om* source)
+    internal static void CopyStringIterator(std.StringVectorConstIterator* target, std.StringVectorConstIterator* source)
     {
     }
 
-    internal static std.ds* ForwardAllocator(std.ds* arg)
+    internal static std.CharAllocator* ForwardAllocator(std.CharAllocator* arg)
     {
         return arg;
     }
 
-    internal static std.cc* ForwardString(std.cc* arg)
+    internal static std.@string* ForwardString(std.@string* arg)
     {
         return arg;
     }
@@ -901,7 +901,7 @@ internal unsafe partial class Module1
     /// constructed stays false and the finally block passes dest to the two-argument delete before
     /// the exception continues.
     /// </summary>
-    internal static void ConstructCursorAt(std.ot* allocator, BasicCursor* dest, BasicCursor* source)
+    internal static void ConstructCursorAt(std.BasicCursorAllocator* allocator, BasicCursor* dest, BasicCursor* source)
     {
         bool constructed = false;
         try
@@ -921,7 +921,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static std.cc* ForwardStringRef(std.cc* value)
+    internal static std.@string* ForwardStringRef(std.@string* value)
     {
         return value;
     }
@@ -929,7 +929,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Same construct-or-clean-up pattern, using the string assign.
     /// </summary>
-    internal static void ConstructStringInPlace(std.ov* allocator, std.cc* dest, std.cc* source)
+    internal static void ConstructStringInPlace(std.StringAllocator* allocator, std.@string* dest, std.@string* source)
     {
         bool constructed = false;
         try
@@ -949,7 +949,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void ConstructStringInPlaceSafe(std.ov* allocator, std.cc* dest, std.cc* source)
+    internal static void ConstructStringInPlaceSafe(std.StringAllocator* allocator, std.@string* dest, std.@string* source)
     {
         bool constructed = false;
         try
@@ -969,7 +969,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static bool NeverEquals(std.ds* left, std.ds* right)
+    internal static bool NeverEquals(std.CharAllocator* left, std.CharAllocator* right)
     {
         return false;
     }
@@ -984,24 +984,24 @@ internal unsafe partial class Module1
     /// Moves each element, so every source string is left empty. The return value is one past the
     /// last written slot.
     /// </summary>
-    internal static std.cc* CopyStrings(std.cc* first, std.cc* last, std.cc* dest)
+    internal static std.@string* CopyStrings(std.@string* first, std.@string* last, std.@string* dest)
     {
-        std.cc* target = dest;
-        for (std.cc* source = first; source != last; source = (std.cc*)((byte*)source + StringObjectSize))
+        std.@string* target = dest;
+        for (std.@string* source = first; source != last; source = (std.@string*)((byte*)source + StringObjectSize))
         {
             MoveStringAssign(target, source);
-            target = (std.cc*)((byte*)target + StringObjectSize);
+            target = (std.@string*)((byte*)target + StringObjectSize);
         }
         return target;
     }
 
-    internal static BasicCursor* UninitializedCopyCursors(std.oo* vector, BasicCursor* first, BasicCursor* last, BasicCursor* dest)
+    internal static BasicCursor* UninitializedCopyCursors(std.CursorVector* vector, BasicCursor* first, BasicCursor* last, BasicCursor* dest)
     {
         std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return bwb(first, last, dest, (std.ot*)((byte*)vector + AllocatorOffset), 0, tag);
+        return bwb(first, last, dest, (std.BasicCursorAllocator*)((byte*)vector + AllocatorOffset), 0, tag);
     }
 
-    internal static void DestroyCursors(BasicCursor* first, BasicCursor* last, std.ot* allocator)
+    internal static void DestroyCursors(BasicCursor* first, BasicCursor* last, std.BasicCursorAllocator* allocator)
     {
         for (BasicCursor* cursor = first; cursor != last; cursor = (BasicCursor*)((byte*)cursor + CursorSize))
         {
@@ -1009,21 +1009,21 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static std.cc* InsertStringsAt(std.oq* list, std.cc* first, std.cc* last, std.cc* dest)
+    internal static std.@string* InsertStringsAt(std.StringVector* list, std.@string* first, std.@string* last, std.@string* dest)
     {
         std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return bwe(first, last, dest, (std.ov*)((byte*)list + AllocatorOffset), 0, tag);
+        return bwe(first, last, dest, (std.StringAllocator*)((byte*)list + AllocatorOffset), 0, tag);
     }
 
-    internal static void DestroyStrings(std.cc* first, std.cc* last, std.ov* allocator)
+    internal static void DestroyStrings(std.@string* first, std.@string* last, std.StringAllocator* allocator)
     {
-        for (std.cc* str = first; str != last; str = (std.cc*)((byte*)str + StringObjectSize))
+        for (std.@string* str = first; str != last; str = (std.@string*)((byte*)str + StringObjectSize))
         {
             ReleaseString(str);
         }
     }
 
-    internal static void ConstructCursor(std.ot* allocator, BasicCursor* ptr, BasicCursor* value)
+    internal static void ConstructCursor(std.BasicCursorAllocator* allocator, BasicCursor* ptr, BasicCursor* value)
     {
         ConstructCursorAt(allocator, ptr, value);
     }

@@ -3,12 +3,12 @@ using System.Runtime.InteropServices;
 
 namespace std
 {
-    [StructLayout(LayoutKind.Sequential, Size = 28)] internal struct cc { }
-    [StructLayout(LayoutKind.Sequential, Size = 28)] internal struct da { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct oo { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct oq { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct oy { }
-    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct pa { }
+    [StructLayout(LayoutKind.Sequential, Size = 28)] internal struct @string { }
+    [StructLayout(LayoutKind.Sequential, Size = 28)] internal struct wstring { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct CursorVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct StringVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct CursorVectorBase { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct StringVectorBase { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct IntVector { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct BlockBuffer { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct PairVector { }
@@ -17,10 +17,10 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct EmptyTripleBuffer { }
     [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct EmptyBlockBuffer { }
     [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct EmptyRecordBuffer { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ox { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct oz { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ol { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct om { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CursorVectorIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct StringVectorIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CursorVectorConstIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct StringVectorConstIterator { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct IntVectorIterator { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct IntVectorCursor { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct PairVectorIterator { }
@@ -66,13 +66,13 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct _Container_base12 { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct _Iterator_base12 { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct _Bool_struct { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct lv { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ds { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ej { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct fc { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct fe { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ot { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ov { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CharValue { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CharAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct StringBase { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct WideCharAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct WideStringBase { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct BasicCursorAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct StringAllocator { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct Handle { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct Cell { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct Token { }
@@ -134,10 +134,10 @@ namespace TUIO
 
 namespace c
 {
-    [StructLayout(LayoutKind.Sequential, Size = 64)] internal struct gm { }
-    [StructLayout(LayoutKind.Sequential, Size = 1024)] internal struct nf { }
-    [StructLayout(LayoutKind.Sequential, Size = 4096)] internal struct nh { }
-    [StructLayout(LayoutKind.Sequential, Size = 4128)] internal struct ni { }
+    [StructLayout(LayoutKind.Sequential, Size = 64)] internal struct CharBuffer64 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1024)] internal struct CharBuffer1024 { }
+    [StructLayout(LayoutKind.Sequential, Size = 4096)] internal struct CharBuffer4096 { }
+    [StructLayout(LayoutKind.Sequential, Size = 4128)] internal struct CharBuffer4128 { }
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 64)] internal struct BasicCursor { }

@@ -2,9 +2,9 @@ using Xunit;
 
 public unsafe class StdTests
 {
-    private static std.cc* NewString(string text)
+    private static std.@string* NewString(string text)
     {
-        std.cc* str = Module1.InitEmptyString((std.cc*)Module1.@new(28u));
+        std.@string* str = Module1.InitEmptyString((std.@string*)Module1.@new(28u));
         sbyte* native = Module1.NewText(text);
         Module1.AssignFromCString(str, native);
         Module1.@delete(native);
@@ -14,7 +14,7 @@ public unsafe class StdTests
     [Fact]
     public void StringPastFifteenCharactersMovesToTheHeap()
     {
-        std.cc* str = NewString("fifteen chars..");
+        std.@string* str = NewString("fifteen chars..");
         Assert.Equal((int)str, (int)Module1.GetStringData(str));
         Module1.AssignFromCString(str, Module1.NewText("sixteen chars..."));
         Assert.NotEqual((int)str, (int)Module1.GetStringData(str));
@@ -28,7 +28,7 @@ public unsafe class StdTests
     [Fact]
     public void CursorVectorGrowsAndKeepsItsElements()
     {
-        std.oo* vector = Module1.InitCursorVector((std.oo*)Module1.@new(16u));
+        std.CursorVector* vector = Module1.InitCursorVector((std.CursorVector*)Module1.@new(16u));
         BasicCursor* cursor = (BasicCursor*)NewString("a name past fifteen characters");
         for (int i = 0; i < 4; i++)
         {
@@ -42,7 +42,7 @@ public unsafe class StdTests
         {
             BasicCursor* element = Module1.GetCursorAt(vector, i);
             Assert.Equal(i == 4 ? 1 : (int)i, *(int*)((byte*)element + 28));
-            Assert.Equal("a name past fifteen characters", new string(Module1.GetStringData((std.cc*)element)));
+            Assert.Equal("a name past fifteen characters", new string(Module1.GetStringData((std.@string*)element)));
         }
         Module1.FreeCursorVector(vector);
     }
@@ -50,7 +50,7 @@ public unsafe class StdTests
     [Fact]
     public void StringVectorGrowsAndKeepsItsElements()
     {
-        std.oq* list = Module1.InitStringList((std.oq*)Module1.@new(16u));
+        std.StringVector* list = Module1.InitStringList((std.StringVector*)Module1.@new(16u));
         Module1.PushBackString(list, NewString("first string on the heap"));
         Module1.PushBackString(list, NewString("second"));
         Module1.PushBackString(list, Module1.GetStringAt(list, 0));

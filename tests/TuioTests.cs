@@ -15,8 +15,8 @@ public unsafe class TuioTests
 
     private static string Event(AppContainer* app, uint i)
     {
-        BasicCursor* cursor = Module1.GetCursorAt((std.oo*)app, i);
-        return new string(Module1.GetStringData((std.cc*)cursor)) + " " + *(int*)((byte*)cursor + 28);
+        BasicCursor* cursor = Module1.GetCursorAt((std.CursorVector*)app, i);
+        return new string(Module1.GetStringData((std.@string*)cursor)) + " " + *(int*)((byte*)cursor + 28);
     }
 
     private static TUIO.TuioContainer* Find(TUIO.TuioClient* client, int list, int si)
@@ -43,7 +43,7 @@ public unsafe class TuioTests
         Assert.Equal(3, Module1.GetTuioObjectSymbolId((TUIO.TuioObject*)Find(client, 16, 7)));
         Assert.Equal("add 5", Event(app, 0));
         Tuio.Send(Port, Tuio.CursorFrame(2, new int[0]));
-        Tuio.WaitFor(() => Module1.GetCursorCount((std.oo*)app) == 2);
+        Tuio.WaitFor(() => Module1.GetCursorCount((std.CursorVector*)app) == 2);
         Assert.Equal("remove 5", Event(app, 1));
         Assert.True(Module1.IsCursorListEmpty((std.CursorList*)((byte*)client + 24)));
         Module1.DisconnectTuioClient(client);
@@ -72,9 +72,9 @@ public unsafe class TuioTests
         Assert.Equal(1, Module1.GetTuioCursorId((TUIO.TuioCursor*)Find(client, 24, 2)));
         Process(client, Tuio.CursorFrame(2, new[] { 2, 3 }, new[] { 2f, 0.9f, 0.9f }));
         Assert.Equal(0.2f, Module1.GetTuioPointX((TUIO.TuioPoint*)((byte*)Find(client, 24, 2) + 4)));
-        Assert.Equal(5u, Module1.GetCursorCount((std.oo*)app));
+        Assert.Equal(5u, Module1.GetCursorCount((std.CursorVector*)app));
         Process(client, Tuio.Message("/tuio/2Dcur", "set", 2f));
-        Assert.Equal(5u, Module1.GetCursorCount((std.oo*)app));
+        Assert.Equal(5u, Module1.GetCursorCount((std.CursorVector*)app));
         Module1.FreeListeningSocket((UdpListeningReceiveSocket*)*(int*)((byte*)client + 4));
     }
 
