@@ -18,7 +18,7 @@ internal unsafe partial class Module1
     /// tag string that starts with ',' and whose arguments all lie within size. A message without
     /// type tags or with an empty tag string has no arguments (all three pointers zero).
     /// </summary>
-    internal static void bqq(osc.ReceivedMessage* message, sbyte* data, uint size)
+    internal static void ParseReceivedMessage(osc.ReceivedMessage* message, sbyte* data, uint size)
     {
         if (size == 0u)
         {
@@ -110,7 +110,7 @@ internal unsafe partial class Module1
     /// Checks a bundle as oscpack does: "#bundle", a time tag, then elements each led by a
     /// big-endian size that is a multiple of four, filling the packet exactly. Counts them at 8.
     /// </summary>
-    internal static void bqs(osc.ReceivedBundle* bundle, sbyte* data, uint size)
+    internal static void ParseReceivedBundle(osc.ReceivedBundle* bundle, sbyte* data, uint size)
     {
         if (size < 16u)
         {

@@ -75,7 +75,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Sets the format flags, at offset 16, under the mask and returns the old ones.
     /// </summary>
-    internal static int bzp(std.ios_base* iosbase, int flags, int mask)
+    internal static int SetIosFlags(std.ios_base* iosbase, int flags, int mask)
     {
         int old = *IntFieldAt(iosbase, 16);
         *IntFieldAt(iosbase, 16) = old & ~mask | flags & mask;
@@ -85,7 +85,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Release builds keep no iterator records, so orphaning them has nothing to do.
     /// </summary>
-    internal static void bzo(std._Container_base0* container)
+    internal static void OrphanAll(std._Container_base0* container)
     {
     }
 
@@ -115,37 +115,37 @@ internal unsafe partial class Module1
         return @new(count * size);
     }
 
-    internal static std.IntVectorElement* bht(uint count, int hint)
+    internal static std.IntVectorElement* AllocatePointerSlotMemory(uint count, int hint)
     {
         return (std.IntVectorElement*)AllocateArray(count, 8u);
     }
 
-    internal static AttachedTimerListener* bhu(uint count, int hint)
+    internal static AttachedTimerListener* AllocateTimerSlotMemory(uint count, int hint)
     {
         return (AttachedTimerListener*)AllocateArray(count, 12u);
     }
 
-    internal static void* bhv(uint count, int hint)
+    internal static void* AllocateBlockSlotMemory(uint count, int hint)
     {
         return AllocateArray(count, 4u);
     }
 
-    internal static std.RecordNode* bhw(uint count, int hint)
+    internal static std.RecordNode* AllocateRecordSlotMemory(uint count, int hint)
     {
         return (std.RecordNode*)AllocateArray(count, 24u);
     }
 
-    internal static BasicCursor* bvk(uint count, int hint)
+    internal static BasicCursor* AllocateCursorMemory(uint count, int hint)
     {
         return (BasicCursor*)AllocateArray(count, CursorSize);
     }
 
-    internal static std.@string* bvl(uint count, int hint)
+    internal static std.@string* AllocateStringMemory(uint count, int hint)
     {
         return (std.@string*)AllocateArray(count, StringObjectSize);
     }
 
-    internal static char* bou(uint count, int hint)
+    internal static char* AllocateWideCharMemory(uint count, int hint)
     {
         return (char*)AllocateArray(count, 2u);
     }
@@ -213,11 +213,11 @@ internal unsafe partial class Module1
     /// <summary>
     /// Assigns count characters from ptr, which may point into this string's own text.
     /// </summary>
-    internal static std.@string* bnq(std.@string* str, sbyte* ptr, uint count)
+    internal static std.@string* AssignStringChars(std.@string* str, sbyte* ptr, uint count)
     {
         if (IsPointerInString(str, ptr))
         {
-            return bnq(str, str, (uint)(ptr - GetStringData(str)), count);
+            return AssignStringChars(str, str, (uint)(ptr - GetStringData(str)), count);
         }
         memmove(ReserveString(str, count), ptr, count);
         return SetStringSize(str, count);
@@ -227,7 +227,7 @@ internal unsafe partial class Module1
     /// Assigns at most count characters of right from pos on; pos past its end raises
     /// out_of_range. A string assigned from itself keeps that part in place.
     /// </summary>
-    internal static std.@string* bnq(std.@string* str, std.@string* right, uint pos, uint count)
+    internal static std.@string* AssignStringChars(std.@string* str, std.@string* right, uint pos, uint count)
     {
         uint size = GetStringLength(right);
         if (size < pos)
@@ -247,9 +247,9 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// The wide form of bnq: 7 characters fit inline, more move to a heap block.
+    /// The wide form of AssignStringChars: 7 characters fit inline, more move to a heap block.
     /// </summary>
-    internal static std.wstring* bnx(std.wstring* str, std.wstring* right, uint pos, uint count)
+    internal static std.wstring* AssignWideStringChars(std.wstring* str, std.wstring* right, uint pos, uint count)
     {
         uint size = GetWideStringLength(right);
         if (size < pos)
@@ -261,7 +261,7 @@ internal unsafe partial class Module1
         uint capacity = (uint)*IntFieldAt(str, StringCapacityOffset);
         if (str != right && capacity < num)
         {
-            char* data = bou((num | 7u) + 1u, 0);
+            char* data = AllocateWideCharMemory((num | 7u) + 1u, 0);
             if (8u <= capacity)
             {
                 @delete((void*)*(int*)str);
@@ -278,7 +278,7 @@ internal unsafe partial class Module1
     /// Makes room for count more cursors. A new buffer takes copies of the cursors, and the old
     /// ones are destroyed and freed.
     /// </summary>
-    internal static void bsy(std.CursorVector* vector, uint count)
+    internal static void GrowCursorVector(std.CursorVector* vector, uint count)
     {
         uint size = GetCursorCount(vector);
         if (GetCursorCapacity(vector) - size < count)
@@ -297,7 +297,7 @@ internal unsafe partial class Module1
                 DestroyCursorRange(vector, first, (BasicCursor*)*IntFieldAt(vector, 4));
                 FreeCursorBuffer(allocator, first, GetCursorCapacity(vector));
             }
-            bzo((std._Container_base0*)vector);
+            OrphanAll((std._Container_base0*)vector);
             *(int*)vector = (int)buffer;
             *IntFieldAt(vector, 4) = (int)buffer + (int)size * CursorSize;
             *IntFieldAt(vector, 8) = (int)buffer + (int)capacity * CursorSize;
@@ -305,9 +305,9 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Same as bsy for strings, which are moved into the new buffer.
+    /// Same as GrowCursorVector for strings, which are moved into the new buffer.
     /// </summary>
-    internal static void bti(std.StringVector* list, uint count)
+    internal static void GrowStringVector(std.StringVector* list, uint count)
     {
         uint size = GetStringListCount(list);
         if (GetStringListCapacity(list) - size < count)
@@ -320,13 +320,13 @@ internal unsafe partial class Module1
             uint capacity = GetStringListGrowth(list, size + count);
             std.@string* buffer = AllocateStringBuffer(allocator, capacity);
             std.@string* first = (std.@string*)*(int*)list;
-            InsertStringsAt(list, first, (std.@string*)*IntFieldAt(list, 4), buffer);
+            UninitializedMoveStrings(list, first, (std.@string*)*IntFieldAt(list, 4), buffer);
             if (first != null)
             {
                 DestroyStringRange(list, first, (std.@string*)*IntFieldAt(list, 4));
                 FreeStringBuffer(allocator, first, GetStringListCapacity(list));
             }
-            bzo((std._Container_base0*)list);
+            OrphanAll((std._Container_base0*)list);
             *(int*)list = (int)buffer;
             *IntFieldAt(list, 4) = (int)buffer + (int)size * StringObjectSize;
             *IntFieldAt(list, 8) = (int)buffer + (int)capacity * StringObjectSize;
@@ -336,18 +336,18 @@ internal unsafe partial class Module1
     /// <summary>
     /// A BasicCursor is its event name, a string at 0, then session id 28, x 32 and y 36.
     /// </summary>
-    internal static void bsc(BasicCursor* cursor)
+    internal static void DestroyBasicCursor(BasicCursor* cursor)
     {
         ReleaseString((std.@string*)cursor);
     }
 
-    internal static void brr(BasicCursor* dest, BasicCursor* source)
+    internal static void CopyConstructBasicCursor(BasicCursor* dest, BasicCursor* source)
     {
         AssignString((std.@string*)dest, (std.@string*)source);
         memmove((byte*)dest + StringObjectSize, (byte*)source + StringObjectSize, CursorSize - StringObjectSize);
     }
 
-    internal static BasicCursor* bve(BasicCursor* first, BasicCursor* last, BasicCursor* dest, std._Nonscalar_ptr_iterator_tag tag)
+    internal static BasicCursor* CopyAssignCursors(BasicCursor* first, BasicCursor* last, BasicCursor* dest, std._Nonscalar_ptr_iterator_tag tag)
     {
         for (; first != last; first = (BasicCursor*)((byte*)first + CursorSize), dest = (BasicCursor*)((byte*)dest + CursorSize))
         {
@@ -357,7 +357,7 @@ internal unsafe partial class Module1
         return dest;
     }
 
-    internal static BasicCursor* bwb(BasicCursor* first, BasicCursor* last, BasicCursor* dest, std.BasicCursorAllocator* allocator, int hint, std._Nonscalar_ptr_iterator_tag tag)
+    internal static BasicCursor* CopyConstructCursors(BasicCursor* first, BasicCursor* last, BasicCursor* dest, std.BasicCursorAllocator* allocator, int hint, std._Nonscalar_ptr_iterator_tag tag)
     {
         for (; first != last; first = (BasicCursor*)((byte*)first + CursorSize), dest = (BasicCursor*)((byte*)dest + CursorSize))
         {
@@ -366,11 +366,11 @@ internal unsafe partial class Module1
         return dest;
     }
 
-    internal static std.@string* bwe(std.@string* first, std.@string* last, std.@string* dest, std.StringAllocator* allocator, int hint, std._Nonscalar_ptr_iterator_tag tag)
+    internal static std.@string* MoveConstructStrings(std.@string* first, std.@string* last, std.@string* dest, std.StringAllocator* allocator, int hint, std._Nonscalar_ptr_iterator_tag tag)
     {
         for (; first != last; first = (std.@string*)((byte*)first + StringObjectSize), dest = (std.@string*)((byte*)dest + StringObjectSize))
         {
-            AssignStringCopy(dest, first);
+            InitStringByMove(dest, first);
         }
         return dest;
     }
@@ -378,21 +378,21 @@ internal unsafe partial class Module1
     /// <summary>
     /// The 8, 12 and 24-byte elements are plain words, so constructing copies is one move.
     /// </summary>
-    internal static std.IntVectorElement* bjs(std.IntVectorElement* first, std.IntVectorElement* last, std.IntVectorElement* dest, std.Handle* allocator, int hint, std._Nonscalar_ptr_iterator_tag tag)
+    internal static std.IntVectorElement* CopyConstructRecords(std.IntVectorElement* first, std.IntVectorElement* last, std.IntVectorElement* dest, std.Handle* allocator, int hint, std._Nonscalar_ptr_iterator_tag tag)
     {
         uint size = (uint)((byte*)last - (byte*)first);
         memmove(dest, first, size);
         return (std.IntVectorElement*)((byte*)dest + size);
     }
 
-    internal static AttachedTimerListener* bju(AttachedTimerListener* first, AttachedTimerListener* last, AttachedTimerListener* dest, std.Cell* allocator, int hint, std._Nonscalar_ptr_iterator_tag tag)
+    internal static AttachedTimerListener* CopyConstructTimers(AttachedTimerListener* first, AttachedTimerListener* last, AttachedTimerListener* dest, std.Cell* allocator, int hint, std._Nonscalar_ptr_iterator_tag tag)
     {
         uint size = (uint)((byte*)last - (byte*)first);
         memmove(dest, first, size);
         return (AttachedTimerListener*)((byte*)dest + size);
     }
 
-    internal static std.RecordNode* bjx(std.RecordNode* first, std.RecordNode* last, std.RecordNode* dest, std.Marker* allocator, int hint, std._Nonscalar_ptr_iterator_tag tag)
+    internal static std.RecordNode* CopyConstructRecordNodes(std.RecordNode* first, std.RecordNode* last, std.RecordNode* dest, std.Marker* allocator, int hint, std._Nonscalar_ptr_iterator_tag tag)
     {
         uint size = (uint)((byte*)last - (byte*)first);
         memmove(dest, first, size);

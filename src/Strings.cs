@@ -59,7 +59,7 @@ internal unsafe partial class Module1
     internal static std.ios_base* ConfigureStream(std.ios_base* iosbase)
     {
         // hexadecimal output within the base field
-        bzp(iosbase, 0x800, 0xE00);
+        SetIosFlags(iosbase, 0x800, 0xE00);
         return iosbase;
     }
 
@@ -86,7 +86,7 @@ internal unsafe partial class Module1
         // The destination may be uninitialised memory, for example a slot being constructed, so it
         // is reset before the copy reads its fields.
         InitEmptyString(str);
-        bnq(str, right, 0u, uint.MaxValue);
+        AssignStringChars(str, right, 0u, uint.MaxValue);
         return str;
     }
 
@@ -113,7 +113,7 @@ internal unsafe partial class Module1
         *IntFieldAt(str, StringCapacityOffset) = 7;
         *IntFieldAt(str, StringSizeOffset) = 0;
         *(short*)str = 0;
-        bnx(str, right, 0u, uint.MaxValue);
+        AssignWideStringChars(str, right, 0u, uint.MaxValue);
         return str;
     }
 
@@ -180,7 +180,7 @@ internal unsafe partial class Module1
 
     internal static char* AllocateWideBuffer(std.WideCharAllocator* allocator, uint count)
     {
-        return bou(count, 0);
+        return AllocateWideCharMemory(count, 0);
     }
 
     internal static uint GetMaxWideAllocCount(std.WideCharAllocator* allocator)
@@ -280,7 +280,7 @@ internal unsafe partial class Module1
     internal static osc.ReceivedMessage* InitReceivedMessage(osc.ReceivedMessage* message, osc.ReceivedPacket* packet)
     {
         *(int*)message = *(int*)packet;
-        bqq(message, GetPacketData(packet), (uint)GetPacketSize(packet));
+        ParseReceivedMessage(message, GetPacketData(packet), (uint)GetPacketSize(packet));
         return message;
     }
 
@@ -290,7 +290,7 @@ internal unsafe partial class Module1
     internal static osc.ReceivedBundle* InitReceivedBundle(osc.ReceivedBundle* bundle, osc.ReceivedPacket* packet)
     {
         *IntFieldAt(bundle, 8) = 0;
-        bqs(bundle, GetPacketData(packet), (uint)GetPacketSize(packet));
+        ParseReceivedBundle(bundle, GetPacketData(packet), (uint)GetPacketSize(packet));
         return bundle;
     }
 
@@ -416,7 +416,7 @@ internal unsafe partial class Module1
         return str;
     }
 
-    internal static std.@string* AssignStringCopy(std.@string* str, std.@string* right)
+    internal static std.@string* InitStringByMove(std.@string* str, std.@string* right)
     {
         InitEmptyString(str);
         MoveStringAssign(str, right);
@@ -451,7 +451,7 @@ internal unsafe partial class Module1
             // element is constructed at end.
             if (*IntFieldAt(vector, 4) == *IntFieldAt(vector, 8))
             {
-                bsy(vector, 1u);
+                GrowCursorVector(vector, 1u);
             }
             BasicCursor* source = (BasicCursor*)((byte*)*(int*)vector + index * CursorSize);
             ConstructCursorAt(allocator, (BasicCursor*)*IntFieldAt(vector, 4), source);
@@ -460,7 +460,7 @@ internal unsafe partial class Module1
         {
             if (*IntFieldAt(vector, 4) == *IntFieldAt(vector, 8))
             {
-                bsy(vector, 1u);
+                GrowCursorVector(vector, 1u);
             }
             ConstructCursorAt(allocator, (BasicCursor*)*IntFieldAt(vector, 4), value);
         }
@@ -517,7 +517,7 @@ internal unsafe partial class Module1
             int index = (int)(((byte*)value - (byte*)*(int*)list) / StringObjectSize);
             if (*IntFieldAt(list, 4) == *IntFieldAt(list, 8))
             {
-                bti(list, 1u);
+                GrowStringVector(list, 1u);
             }
             std.@string* source = (std.@string*)((byte*)*(int*)list + index * StringObjectSize);
             ConstructStringInPlace(allocator, (std.@string*)*IntFieldAt(list, 4), source);
@@ -526,7 +526,7 @@ internal unsafe partial class Module1
         {
             if (*IntFieldAt(list, 4) == *IntFieldAt(list, 8))
             {
-                bti(list, 1u);
+                GrowStringVector(list, 1u);
             }
             ConstructStringInPlace(allocator, (std.@string*)*IntFieldAt(list, 4), value);
         }
@@ -571,7 +571,7 @@ internal unsafe partial class Module1
             end++;
         }
         int length = (int)(end - ptr);
-        return bnq(str, ptr, (uint)length);
+        return AssignStringChars(str, ptr, (uint)length);
     }
 
     internal static std.CharAllocator* GetAllocatorRef(std.CharAllocator* allocator)
@@ -608,7 +608,7 @@ internal unsafe partial class Module1
     {
         if (*(int*)vector != 0)
         {
-            bzo((std._Container_base0*)vector);
+            OrphanAll((std._Container_base0*)vector);
             DestroyCursorRange(vector, (BasicCursor*)*(int*)vector, (BasicCursor*)*IntFieldAt(vector, 4));
             @delete((void*)*(int*)vector);
         }
@@ -667,7 +667,7 @@ internal unsafe partial class Module1
     {
         if (*(int*)list != 0)
         {
-            bzo((std._Container_base0*)list);
+            OrphanAll((std._Container_base0*)list);
             DestroyStringRange(list, (std.@string*)*(int*)list, (std.@string*)*IntFieldAt(list, 4));
             @delete((void*)*(int*)list);
         }
@@ -704,7 +704,7 @@ internal unsafe partial class Module1
 
     internal static std.@string* AssignStringCopyFrom(std.@string* str, std.@string* right)
     {
-        return bnq(str, right, 0u, uint.MaxValue);
+        return AssignStringChars(str, right, 0u, uint.MaxValue);
     }
 
     internal static std.CharAllocator* GetStringAllocatorRef(std.@string* str, std.CharAllocator* allocator)
@@ -726,7 +726,7 @@ internal unsafe partial class Module1
     {
         for (BasicCursor* cursor = first; cursor != last; cursor = (BasicCursor*)((byte*)cursor + CursorSize))
         {
-            bsc(cursor);
+            DestroyBasicCursor(cursor);
         }
     }
 
@@ -806,7 +806,7 @@ internal unsafe partial class Module1
 
     internal static std.@string* AssignStringFromRef(std.@string* str, std.@string* right)
     {
-        return bnq(str, right, 0u, uint.MaxValue);
+        return AssignStringChars(str, right, 0u, uint.MaxValue);
     }
 
     /// <summary>
@@ -828,7 +828,7 @@ internal unsafe partial class Module1
 
     internal static BasicCursor* AllocateCursorBuffer(std.BasicCursorAllocator* allocator, uint count)
     {
-        return bvk(count, 0);
+        return AllocateCursorMemory(count, 0);
     }
 
     internal static uint GetMaxCursorAllocCount(std.BasicCursorAllocator* allocator)
@@ -838,7 +838,7 @@ internal unsafe partial class Module1
 
     internal static std.@string* AllocateStringBuffer(std.StringAllocator* allocator, uint count)
     {
-        return bvl(count, 0);
+        return AllocateStringMemory(count, 0);
     }
 
     internal static uint GetMaxStringAllocCount(std.StringAllocator* allocator)
@@ -908,7 +908,7 @@ internal unsafe partial class Module1
         {
             if (dest != null)
             {
-                brr(dest, source);
+                CopyConstructBasicCursor(dest, source);
             }
             constructed = true;
         }
@@ -977,14 +977,14 @@ internal unsafe partial class Module1
     internal static BasicCursor* CopyCursors(BasicCursor* first, BasicCursor* last, BasicCursor* dest)
     {
         std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return bve(first, last, dest, tag);
+        return CopyAssignCursors(first, last, dest, tag);
     }
 
     /// <summary>
     /// Moves each element, so every source string is left empty. The return value is one past the
     /// last written slot.
     /// </summary>
-    internal static std.@string* CopyStrings(std.@string* first, std.@string* last, std.@string* dest)
+    internal static std.@string* MoveStrings(std.@string* first, std.@string* last, std.@string* dest)
     {
         std.@string* target = dest;
         for (std.@string* source = first; source != last; source = (std.@string*)((byte*)source + StringObjectSize))
@@ -998,21 +998,21 @@ internal unsafe partial class Module1
     internal static BasicCursor* UninitializedCopyCursors(std.CursorVector* vector, BasicCursor* first, BasicCursor* last, BasicCursor* dest)
     {
         std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return bwb(first, last, dest, (std.BasicCursorAllocator*)((byte*)vector + AllocatorOffset), 0, tag);
+        return CopyConstructCursors(first, last, dest, (std.BasicCursorAllocator*)((byte*)vector + AllocatorOffset), 0, tag);
     }
 
     internal static void DestroyCursors(BasicCursor* first, BasicCursor* last, std.BasicCursorAllocator* allocator)
     {
         for (BasicCursor* cursor = first; cursor != last; cursor = (BasicCursor*)((byte*)cursor + CursorSize))
         {
-            bsc(cursor);
+            DestroyBasicCursor(cursor);
         }
     }
 
-    internal static std.@string* InsertStringsAt(std.StringVector* list, std.@string* first, std.@string* last, std.@string* dest)
+    internal static std.@string* UninitializedMoveStrings(std.StringVector* list, std.@string* first, std.@string* last, std.@string* dest)
     {
         std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return bwe(first, last, dest, (std.StringAllocator*)((byte*)list + AllocatorOffset), 0, tag);
+        return MoveConstructStrings(first, last, dest, (std.StringAllocator*)((byte*)list + AllocatorOffset), 0, tag);
     }
 
     internal static void DestroyStrings(std.@string* first, std.@string* last, std.StringAllocator* allocator)

@@ -37,7 +37,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Only word 0 is tested. When it is zero there is no storage, so bzo and delete are skipped.
+    /// Only word 0 is tested. When it is zero there is no storage, so OrphanAll and delete are skipped.
     /// Afterwards all three words are zero, so a second call does nothing and every Contains check
     /// returns false.
     /// </summary>
@@ -45,9 +45,9 @@ internal partial class Module1
     {
         if ((*((int*)self) != 0))
         {
-            // bzo is given the container before its storage is released, and this order is kept in
+            // OrphanAll is given the container before its storage is released, and this order is kept in
             // all the Free methods.
-            bzo(((global::std._Container_base0*)self));
+            OrphanAll(((global::std._Container_base0*)self));
             delete((void*)((IntPtr)(*((int*)self))));
         }
         
@@ -104,7 +104,7 @@ internal partial class Module1
     {
         if ((*((int*)self) != 0))
         {
-            bzo(((global::std._Container_base0*)self));
+            OrphanAll(((global::std._Container_base0*)self));
             delete((void*)((IntPtr)(*((int*)self))));
         }
         
@@ -198,7 +198,7 @@ internal partial class Module1
     {
         if ((*((int*)self) != 0))
         {
-            bzo(((global::std._Container_base0*)self));
+            OrphanAll(((global::std._Container_base0*)self));
             delete((void*)((IntPtr)(*((int*)self))));
         }
         
@@ -241,7 +241,7 @@ internal partial class Module1
     {
         if ((*((int*)self) != 0))
         {
-            bzo(((global::std._Container_base0*)self));
+            OrphanAll(((global::std._Container_base0*)self));
             delete((void*)((IntPtr)(*((int*)self))));
         }
         
@@ -486,7 +486,7 @@ internal partial class Module1
 
     internal static unsafe global::std.IntVectorElement* AllocatePointerSlots(global::std.Handle* self, uint _Count)
     {
-        return (global::std.IntVectorElement*)(bht(_Count, 0));
+        return (global::std.IntVectorElement*)(AllocatePointerSlotMemory(_Count, 0));
     }
 
     internal static unsafe uint MaxPointerSlotCount(global::std.Handle* self)
@@ -496,7 +496,7 @@ internal partial class Module1
 
     internal static unsafe global::AttachedTimerListener* AllocateTimerSlots(global::std.Cell* self, uint _Count)
     {
-        return (global::AttachedTimerListener*)(bhu(_Count, 0));
+        return (global::AttachedTimerListener*)(AllocateTimerSlotMemory(_Count, 0));
     }
 
     internal static unsafe uint MaxTimerSlotCount(global::std.Cell* self)
@@ -511,12 +511,12 @@ internal partial class Module1
 
     internal static unsafe void** AllocateBlockSlots(global::std.Token* self, uint _Count)
     {
-        return ((void**)(bhv(_Count, 0)));
+        return ((void**)(AllocateBlockSlotMemory(_Count, 0)));
     }
 
     internal static unsafe global::std.RecordNode* AllocateRecordSlots(global::std.Marker* self, uint _Count)
     {
-        return (global::std.RecordNode*)(bhw(_Count, 0));
+        return (global::std.RecordNode*)(AllocateRecordSlotMemory(_Count, 0));
     }
 
     internal static unsafe uint MaxRecordSlotCount(global::std.Marker* self)
@@ -623,16 +623,16 @@ internal partial class Module1
         return;
     }
 
-    internal static unsafe global::std.IntVectorElement* FindRecordPosition(global::std.IntVector* self, global::std.IntVectorElement* _First, global::std.IntVectorElement* _Last, global::std.IntVectorElement* _Ptr)
+    internal static unsafe global::std.IntVectorElement* UninitializedCopyRecords(global::std.IntVector* self, global::std.IntVectorElement* _First, global::std.IntVectorElement* _Last, global::std.IntVectorElement* _Ptr)
     {
         // self + 12 is the object right after the three pointer words, passed as the allocator for
         // this buffer.
-        return bjs(_First, _Last, _Ptr, ((global::std.Handle*)(((ulong)self) + 12)), 0, default(global::std._Nonscalar_ptr_iterator_tag));
+        return CopyConstructRecords(_First, _Last, _Ptr, ((global::std.Handle*)(((ulong)self) + 12)), 0, default(global::std._Nonscalar_ptr_iterator_tag));
     }
 
-    internal static unsafe global::AttachedTimerListener* FindTimerPosition(global::std.PairVector* self, global::AttachedTimerListener* _First, global::AttachedTimerListener* _Last, global::AttachedTimerListener* _Ptr)
+    internal static unsafe global::AttachedTimerListener* UninitializedCopyTimers(global::std.PairVector* self, global::AttachedTimerListener* _First, global::AttachedTimerListener* _Last, global::AttachedTimerListener* _Ptr)
     {
-        return bju(_First, _Last, _Ptr, ((global::std.Cell*)(((ulong)self) + 12)), 0, default(global::std._Nonscalar_ptr_iterator_tag));
+        return CopyConstructTimers(_First, _Last, _Ptr, ((global::std.Cell*)(((ulong)self) + 12)), 0, default(global::std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe void DestroyPointerRange(void** _First, void** _Last, global::std.Token* _Al)
@@ -650,9 +650,9 @@ internal partial class Module1
         
     }
 
-    internal static unsafe global::std.RecordNode* FindRecordNodePosition(global::std.PointerVector* self, global::std.RecordNode* _First, global::std.RecordNode* _Last, global::std.RecordNode* _Ptr)
+    internal static unsafe global::std.RecordNode* UninitializedCopyRecordNodes(global::std.PointerVector* self, global::std.RecordNode* _First, global::std.RecordNode* _Last, global::std.RecordNode* _Ptr)
     {
-        return bjx(_First, _Last, _Ptr, ((global::std.Marker*)(((ulong)self) + 12)), 0, default(global::std._Nonscalar_ptr_iterator_tag));
+        return CopyConstructRecordNodes(_First, _Last, _Ptr, ((global::std.Marker*)(((ulong)self) + 12)), 0, default(global::std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe void DestroyRecordNodeRange(global::std.RecordNode* _First, global::std.RecordNode* _Last, global::std.Marker* _Al)
@@ -787,12 +787,12 @@ internal partial class Module1
 
     internal static unsafe global::std.IntVectorElement* CopyRecordRangeAlloc(global::std.IntVectorElement* _First, global::std.IntVectorElement* _Last, global::std.IntVectorElement* _Dest, global::std.Handle* _Al)
     {
-        return bjs(_First, _Last, _Dest, _Al, 0, default(global::std._Nonscalar_ptr_iterator_tag));
+        return CopyConstructRecords(_First, _Last, _Dest, _Al, 0, default(global::std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe global::AttachedTimerListener* CopyTimerRangeAlloc(global::AttachedTimerListener* _First, global::AttachedTimerListener* _Last, global::AttachedTimerListener* _Dest, global::std.Cell* _Al)
     {
-        return bju(_First, _Last, _Dest, _Al, 0, default(global::std._Nonscalar_ptr_iterator_tag));
+        return CopyConstructTimers(_First, _Last, _Dest, _Al, 0, default(global::std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe global::std._Scalar_ptr_iterator_tag MakePointerScalarTag(void** _First, void** _Last)
@@ -822,7 +822,7 @@ internal partial class Module1
 
     internal static unsafe global::std.RecordNode* CopyRecordNodeRangeAlloc(global::std.RecordNode* _First, global::std.RecordNode* _Last, global::std.RecordNode* _Dest, global::std.Marker* _Al)
     {
-        return bjx(_First, _Last, _Dest, _Al, 0, default(global::std._Nonscalar_ptr_iterator_tag));
+        return CopyConstructRecordNodes(_First, _Last, _Dest, _Al, 0, default(global::std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe global::std._Nonscalar_ptr_iterator_tag MakeRecordNodeNonscalarTag(global::std.RecordNode* _First, global::std.RecordNode* _Last)

@@ -20,9 +20,9 @@ public unsafe class StdTests
         Assert.NotEqual((int)str, (int)Module1.GetStringData(str));
         Assert.Equal("sixteen chars...", new string(Module1.GetStringData(str)));
         Assert.True(*(int*)((byte*)str + 20) >= 16);
-        Module1.bnq(str, Module1.GetStringData(str) + 8, 5u);
+        Module1.AssignStringChars(str, Module1.GetStringData(str) + 8, 5u);
         Assert.Equal("chars", new string(Module1.GetStringData(str)));
-        Assert.Throws<Module1.NativeException>(() => Module1.bnq(str, str, 6u, 1u));
+        Assert.Throws<Module1.NativeException>(() => Module1.AssignStringChars(str, str, 6u, 1u));
     }
 
     [Fact]

@@ -90,7 +90,7 @@ public unsafe class TuioTests
             Tuio.Bundle(message).Patched(19, 200),
         };
         foreach (byte[] bundle in bad)
-            Assert.Throws<Module1.NativeException>(() => Module1.bqs((osc.ReceivedBundle*)Module1.@new(12u), Tuio.Native(bundle), (uint)bundle.Length));
+            Assert.Throws<Module1.NativeException>(() => Module1.ParseReceivedBundle((osc.ReceivedBundle*)Module1.@new(12u), Tuio.Native(bundle), (uint)bundle.Length));
         var badMessages = new[]
         {
             new byte[] { (byte)'/', (byte)'a', (byte)'b', (byte)'c' },
@@ -99,7 +99,7 @@ public unsafe class TuioTests
             Tuio.Message("/a", 1).Patched(5, (byte)'q'),
         };
         foreach (byte[] bytes in badMessages)
-            Assert.Throws<Module1.NativeException>(() => Module1.bqq((osc.ReceivedMessage*)Module1.@new(16u), Tuio.Native(bytes), (uint)bytes.Length));
+            Assert.Throws<Module1.NativeException>(() => Module1.ParseReceivedMessage((osc.ReceivedMessage*)Module1.@new(16u), Tuio.Native(bytes), (uint)bytes.Length));
         osc.ReceivedBundle* good = (osc.ReceivedBundle*)Module1.@new(12u);
         byte[] two = Tuio.Bundle(message, Tuio.Bundle(message));
         Module1.InitReceivedBundle(good, (osc.ReceivedPacket*)Module1.InitReceivedPacket((osc.ReceivedPacket*)Module1.@new(8u), Tuio.Native(two), two.Length));
