@@ -347,7 +347,7 @@ internal unsafe partial class Module1
 
     internal static sbyte* strstr(sbyte* str, sbyte* subStr)
     {
-        return cba(str, subStr);
+        return CrtHeap.strstr(str, subStr);
     }
 
     internal static int GetAemFlag()

@@ -73,20 +73,6 @@ partial class Module1
     }
 
     /// <summary>
-    /// strstr: the first occurrence of subStr in str, or null. An empty subStr gives str.
-    /// </summary>
-    internal static unsafe sbyte* cba(sbyte* str, sbyte* subStr)
-    {
-        for (; ; str++)
-        {
-            int i = 0;
-            while (subStr[i] != 0 && str[i] == subStr[i]) i++;
-            if (subStr[i] == 0) return str;
-            if (*str == 0) return null;
-        }
-    }
-
-    /// <summary>
     /// The local-time text "Wed Jan 02 02:03:55 1980\n" in one shared 26-byte buffer (below
     /// 2 GiB) that each call overwrites. null for a null pointer or a time before 1970 or after
     /// the year 3000.
@@ -112,6 +98,7 @@ partial class Module1
         [DllImport("libc")] static extern int munmap(IntPtr addr, UIntPtr length);
         [DllImport("libc")] static extern IntPtr memset(IntPtr s, int c, UIntPtr n);
         [DllImport("libc", EntryPoint = "memmove")] internal static extern IntPtr Move(IntPtr dest, IntPtr src, UIntPtr n);
+        [DllImport("libc")] internal static extern sbyte* strstr(sbyte* str, sbyte* subStr);
 
         const int Live = 0x4C495645, Dead = 0x44454144;
         static readonly object gate = new object();
