@@ -41,7 +41,7 @@ partial class Module1
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IntEquals(int* _Left, int* _Right)
     {
-        return (byte)(*_Left == *_Right ? 1 : 0) != 0;
+        return *_Left == *_Right;
     }
     internal static int GetEndOfFile()
     {
@@ -152,17 +152,17 @@ partial class Module1
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool BundleElementIteratorIsEqualTo(osc.ReceivedBundleElementIterator* iterator, osc.ReceivedBundleElementIterator* rhs)
     {
-        return (byte)(*(int*)iterator == *(int*)rhs ? 1 : 0) != 0;
+        return *(int*)iterator == *(int*)rhs;
     }
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool BundleElementIteratorEqual(osc.ReceivedBundleElementIterator* lhs, osc.ReceivedBundleElementIterator* rhs)
     {
-        return (byte)(*(int*)lhs == *(int*)rhs ? 1 : 0) != 0;
+        return *(int*)lhs == *(int*)rhs;
     }
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool BundleElementIteratorNotEqual(osc.ReceivedBundleElementIterator* lhs, osc.ReceivedBundleElementIterator* rhs)
     {
-        return (byte)((byte)(*(int*)lhs == *(int*)rhs ? 1 : 0) == 0 ? 1 : 0) != 0;
+        return *(int*)lhs != *(int*)rhs;
     }
     internal static unsafe osc.ReceivedMessageArgument* InitMessageArgument(osc.ReceivedMessageArgument* argument_, sbyte* typeTag, sbyte* argument)
     {
@@ -187,12 +187,12 @@ partial class Module1
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ArgumentIteratorIsEqualTo(osc.ReceivedMessageArgumentIterator* iterator, osc.ReceivedMessageArgumentIterator* rhs)
     {
-        return (byte)(*(int*)iterator == *(int*)rhs ? 1 : 0) != 0;
+        return *(int*)iterator == *(int*)rhs;
     }
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ArgumentIteratorEqual(osc.ReceivedMessageArgumentIterator* lhs, osc.ReceivedMessageArgumentIterator* rhs)
     {
-        return (byte)(*(int*)lhs == *(int*)rhs ? 1 : 0) != 0;
+        return *(int*)lhs == *(int*)rhs;
     }
     /// <summary>
     /// The stream is at its end when its first field equals the field at offset 8.
@@ -200,7 +200,7 @@ partial class Module1
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsArgumentStreamAtEnd(osc.ReceivedMessageArgumentStream* stream)
     {
-        return (byte)(*(int*)stream == *(int*)((int)stream + 8) ? 1 : 0) != 0;
+        return *(int*)stream == *(int*)((int)stream + 8);
     }
     internal static unsafe sbyte* GetMessageAddressPattern(osc.ReceivedMessage* message)
     {
@@ -627,17 +627,17 @@ partial class Module1
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ObjectIteratorEqual(std.ObjectIterator* iterator, std.ObjectIterator* _Right)
     {
-        return (byte)(*(int*)iterator == *(int*)_Right ? 1 : 0) != 0;
+        return *(int*)iterator == *(int*)_Right;
     }
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ObjectIteratorNotEqual(std.ObjectIterator* iterator, std.ObjectIterator* _Right)
     {
-        return (byte)((byte)(*(int*)iterator == *(int*)_Right ? 1 : 0) == 0 ? 1 : 0) != 0;
+        return *(int*)iterator != *(int*)_Right;
     }
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IntNodeIteratorEqual(std.IntNodeIterator* iterator, std.IntNodeIterator* _Right)
     {
-        return (byte)(*(int*)iterator == *(int*)_Right ? 1 : 0) != 0;
+        return *(int*)iterator == *(int*)_Right;
     }
     internal static unsafe TUIO.TuioListener** GetListenerAtIterator(std.ListenerIteratorBase* iterator)
     {
@@ -646,7 +646,7 @@ partial class Module1
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ListenerIteratorNotEqual(std.ListenerIterator* iterator, std.ListenerIterator* _Right)
     {
-        return (byte)((byte)(*(int*)iterator == *(int*)_Right ? 1 : 0) == 0 ? 1 : 0) != 0;
+        return *(int*)iterator != *(int*)_Right;
     }
     internal static unsafe std.CursorListPosition* InitCursorListPosition(std.CursorListPosition* position)
     {
@@ -664,12 +664,12 @@ partial class Module1
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool CursorIteratorEqual(std.CursorIterator* iterator, std.CursorIterator* _Right)
     {
-        return (byte)(*(int*)iterator == *(int*)_Right ? 1 : 0) != 0;
+        return *(int*)iterator == *(int*)_Right;
     }
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool CursorIteratorNotEqual(std.CursorIterator* iterator, std.CursorIterator* _Right)
     {
-        return (byte)((byte)(*(int*)iterator == *(int*)_Right ? 1 : 0) == 0 ? 1 : 0) != 0;
+        return *(int*)iterator != *(int*)_Right;
     }
     [System.Runtime.CompilerServices.SpecialName]
     internal static unsafe std.AllocatorReference* AssignAllocatorRef(std.AllocatorReference* target, std.AllocatorReference* source)
@@ -850,7 +850,7 @@ partial class Module1
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ListenerIteratorEqual(std.ListenerIterator* iterator, std.ListenerIterator* _Right)
     {
-        return (byte)(*(int*)iterator == *(int*)_Right ? 1 : 0) != 0;
+        return *(int*)iterator == *(int*)_Right;
     }
     internal static unsafe std.CursorListPosition* InitCursorListPosition(std.CursorListPosition* position, std.CursorNode._Node* _Pnode, std.CursorNodeStorage* _Plist)
     {
@@ -917,7 +917,7 @@ partial class Module1
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsObjectListEmpty(std.ObjectList* list)
     {
-        return (byte)(*(int*)((int)list + 4) == 0 ? 1 : 0) != 0;
+        return *(int*)((int)list + 4) == 0;
     }
     /// <summary>
     /// Passes the count through unchanged; the caller must supply the number of nodes in the range.
@@ -949,7 +949,7 @@ partial class Module1
     [return:MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsCursorListEmpty(std.CursorList* list)
     {
-        return (byte)(*(int*)((int)list + 4) == 0 ? 1 : 0) != 0;
+        return *(int*)((int)list + 4) == 0;
     }
     /// <summary>
     /// Same as SpliceObjectList but for cursor nodes; the count must match the range.

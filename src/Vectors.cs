@@ -1,5 +1,3 @@
-using System;
-using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
@@ -33,7 +31,7 @@ internal partial class Module1
     {
         // A half-open test on the used range from word 0 to word 1. The end pointer itself counts
         // as outside, and an empty or freed buffer contains nothing.
-        return Convert.ToBoolean(((_Ptr < ((global::std.IntVectorElement*)(*(((int*)self) + 1)))) && (((global::std.IntVectorElement*)(*((int*)self))) <= _Ptr)) ? 1 : 0);
+        return (_Ptr < ((global::std.IntVectorElement*)(*(((int*)self) + 1)))) && (((global::std.IntVectorElement*)(*((int*)self))) <= _Ptr);
     }
 
     /// <summary>
@@ -48,7 +46,7 @@ internal partial class Module1
             // OrphanAll is given the container before its storage is released, and this order is kept in
             // all the Free methods.
             OrphanAll(((global::std._Container_base0*)self));
-            delete((void*)((IntPtr)(*((int*)self))));
+            delete((void*)*((int*)self));
         }
         
         *((int*)self) = 0;
@@ -97,7 +95,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ContainsTimerPointer(global::std.PairVector* self, global::AttachedTimerListener* _Ptr)
     {
-        return Convert.ToBoolean(((_Ptr < ((global::AttachedTimerListener*)(*(((int*)self) + 1)))) && (((global::AttachedTimerListener*)(*((int*)self))) <= _Ptr)) ? 1 : 0);
+        return (_Ptr < ((global::AttachedTimerListener*)(*(((int*)self) + 1)))) && (((global::AttachedTimerListener*)(*((int*)self))) <= _Ptr);
     }
 
     internal static unsafe void FreeTimerBuffer(global::std.PairVector* self)
@@ -105,7 +103,7 @@ internal partial class Module1
         if ((*((int*)self) != 0))
         {
             OrphanAll(((global::std._Container_base0*)self));
-            delete((void*)((IntPtr)(*((int*)self))));
+            delete((void*)*((int*)self));
         }
         
         *((int*)self) = 0;
@@ -165,7 +163,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool EqualIterators8(global::std.IntVectorCursor* self, global::std.IntVectorCursor* _Right)
     {
-        return Convert.ToBoolean((*((int*)self) == *((int*)_Right)) ? 1 : 0);
+        return *((int*)self) == *((int*)_Right);
     }
 
     internal static unsafe global::std.PairVectorIterator* CreateTimerPointerRef(global::std.PairVectorIterator* self, global::AttachedTimerListener* _Parg, global::std._Container_base0* _Pvector)
@@ -191,7 +189,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool EqualIterators12(global::std.TimerIterator12* self, global::std.TimerIterator12* _Right)
     {
-        return Convert.ToBoolean((*((int*)self) == *((int*)_Right)) ? 1 : 0);
+        return *((int*)self) == *((int*)_Right);
     }
 
     internal static unsafe void FreeBlockBuffer(global::std.BlockBuffer* self)
@@ -199,7 +197,7 @@ internal partial class Module1
         if ((*((int*)self) != 0))
         {
             OrphanAll(((global::std._Container_base0*)self));
-            delete((void*)((IntPtr)(*((int*)self))));
+            delete((void*)*((int*)self));
         }
         
         *((int*)self) = 0;
@@ -234,7 +232,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ContainsRecordNode(global::std.PointerVector* self, global::std.RecordNode* _Ptr)
     {
-        return Convert.ToBoolean(((_Ptr < ((global::std.RecordNode*)(*(((int*)self) + 1)))) && (((global::std.RecordNode*)(*((int*)self))) <= _Ptr)) ? 1 : 0);
+        return (_Ptr < ((global::std.RecordNode*)(*(((int*)self) + 1)))) && (((global::std.RecordNode*)(*((int*)self))) <= _Ptr);
     }
 
     internal static unsafe void FreeRecordBuffer(global::std.PointerVector* self)
@@ -242,7 +240,7 @@ internal partial class Module1
         if ((*((int*)self) != 0))
         {
             OrphanAll(((global::std._Container_base0*)self));
-            delete((void*)((IntPtr)(*((int*)self))));
+            delete((void*)*((int*)self));
         }
         
         *((int*)self) = 0;
@@ -299,7 +297,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool EqualRecordIterators(global::std.RecordIterator* self, global::std.RecordIterator* _Right)
     {
-        return Convert.ToBoolean((*((int*)self) == *((int*)_Right)) ? 1 : 0);
+        return *((int*)self) == *((int*)_Right);
     }
 
     /// <summary>
@@ -324,11 +322,11 @@ internal partial class Module1
     internal static unsafe uint GrowPointerCapacity(global::std.IntVector* self, uint _Count)
     {
         uint _Cap = ((uint)(*(((int*)self) + 2) - *((int*)self) >> 3));
-        uint _Min = ((uint)_Cap >> 1);
+        uint _Min = _Cap >> 1;
         // Testing limit minus half against the capacity is the same as testing capacity plus half
         // against the limit, but the sum is never formed, so it cannot wrap. The limit must stay
         // equal to what MaxPointerCount returns.
-        uint _Grown = (((uint)(536870911U - _Min) < (uint)_Cap) ? 0U : ((uint)(_Min + _Cap)));
+        uint _Grown = ((536870911U - _Min < _Cap) ? 0U : (_Min + _Cap));
         
         // The result is never below _Count. An empty buffer has capacity 0, so it always gets
         // exactly _Count.
@@ -367,8 +365,8 @@ internal partial class Module1
     internal static unsafe uint GrowTripleCapacity(global::std.PairVector* self, uint _Count)
     {
         uint _Cap = ((uint)((*(((int*)self) + 2) - *((int*)self)) / 12));
-        uint _Min = ((uint)_Cap >> 1);
-        uint _Grown = (((uint)(357913941U - _Min) < (uint)_Cap) ? 0U : ((uint)(_Min + _Cap)));
+        uint _Min = _Cap >> 1;
+        uint _Grown = ((357913941U - _Min < _Cap) ? 0U : (_Min + _Cap));
         
         return (_Grown < _Count) ? _Count : _Grown;
     }
@@ -457,8 +455,8 @@ internal partial class Module1
     internal static unsafe uint GrowRecordCapacity(global::std.PointerVector* self, uint _Count)
     {
         uint _Cap = ((uint)((*(((int*)self) + 2) - *((int*)self)) / 24));
-        uint _Min = ((uint)_Cap >> 1);
-        uint _Grown = (((uint)(178956970U - _Min) < (uint)_Cap) ? 0U : ((uint)(_Min + _Cap)));
+        uint _Min = _Cap >> 1;
+        uint _Grown = ((178956970U - _Min < _Cap) ? 0U : (_Min + _Cap));
         
         return (_Grown < _Count) ? _Count : _Grown;
     }
@@ -627,12 +625,12 @@ internal partial class Module1
     {
         // self + 12 is the object right after the three pointer words, passed as the allocator for
         // this buffer.
-        return CopyConstructRecords(_First, _Last, _Ptr, ((global::std.Handle*)(((ulong)self) + 12)), 0, default(global::std._Nonscalar_ptr_iterator_tag));
+        return CopyConstructRecords(_First, _Last, _Ptr, ((global::std.Handle*)((byte*)self + AllocatorOffset)), 0, default(global::std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe global::AttachedTimerListener* UninitializedCopyTimers(global::std.PairVector* self, global::AttachedTimerListener* _First, global::AttachedTimerListener* _Last, global::AttachedTimerListener* _Ptr)
     {
-        return CopyConstructTimers(_First, _Last, _Ptr, ((global::std.Cell*)(((ulong)self) + 12)), 0, default(global::std._Nonscalar_ptr_iterator_tag));
+        return CopyConstructTimers(_First, _Last, _Ptr, ((global::std.Cell*)((byte*)self + AllocatorOffset)), 0, default(global::std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe void DestroyPointerRange(void** _First, void** _Last, global::std.Token* _Al)
@@ -652,7 +650,7 @@ internal partial class Module1
 
     internal static unsafe global::std.RecordNode* UninitializedCopyRecordNodes(global::std.PointerVector* self, global::std.RecordNode* _First, global::std.RecordNode* _Last, global::std.RecordNode* _Ptr)
     {
-        return CopyConstructRecordNodes(_First, _Last, _Ptr, ((global::std.Marker*)(((ulong)self) + 12)), 0, default(global::std._Nonscalar_ptr_iterator_tag));
+        return CopyConstructRecordNodes(_First, _Last, _Ptr, ((global::std.Marker*)((byte*)self + AllocatorOffset)), 0, default(global::std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static unsafe void DestroyRecordNodeRange(global::std.RecordNode* _First, global::std.RecordNode* _Last, global::std.Marker* _Al)
@@ -680,12 +678,12 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int DistanceRecords(global::std.PointerVectorIterator* self, global::std.RecordIterator* _Right)
     {
-        return ((int)(*((int*)self) - *((int*)_Right)) / 24);
+        return (*((int*)self) - *((int*)_Right)) / 24;
     }
 
     internal static unsafe int DistanceRecordIterators(global::std.RecordIterator* self, global::std.RecordIterator* _Right)
     {
-        return ((int)(*((int*)self) - *((int*)_Right)) / 24);
+        return (*((int*)self) - *((int*)_Right)) / 24;
     }
 
     internal static unsafe global::PacketListener** ForwardPacketListenerSlot(global::PacketListener** _Arg)
@@ -886,7 +884,7 @@ internal partial class Module1
     internal static unsafe bool EqualRecordValues(global::std.IntVectorElement* _Left, global::std.IntVectorElement* _Right)
     {
         // Equal only when both the listener word and the socket word match.
-        return Convert.ToBoolean(((*((int*)_Left) == *((int*)_Right)) && (*(((int*)_Left) + 1) == *(((int*)_Right) + 1))) ? 1 : 0);
+        return (*((int*)_Left) == *((int*)_Right)) && (*(((int*)_Left) + 1) == *(((int*)_Right) + 1));
     }
 
     internal static unsafe global::std.IntVectorElement* ForwardRecordValue(global::std.IntVectorElement* _Arg)
@@ -1198,7 +1196,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool HasStreamFlag(global::osc.OutboundPacketStream* self)
     {
-        return Convert.ToBoolean((*((sbyte*)self + 24) != 0) ? 1 : 0);
+        return *((sbyte*)self + 24) != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -1213,7 +1211,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe char* wmemmove(char* _S1, char* _S2, uint _N)
     {
-        return ((char*)(memmove((void*)_S1, (void*)_S2, (uint)((uint)_N << 1))));
+        return ((char*)(memmove((void*)_S1, (void*)_S2, _N << 1)));
     }
 
     /// <summary>
@@ -1221,7 +1219,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe char* MoveChars(char* _First1, char* _First2, uint _Count)
     {
-        return ((char*)(memmove((void*)_First1, (void*)_First2, (uint)((uint)_Count << 1))));
+        return ((char*)(memmove((void*)_First1, (void*)_First2, _Count << 1)));
     }
 
     internal static unsafe void CopyChar(char* _Left, char* _Right)
