@@ -329,16 +329,11 @@ partial class Module1
     /// </summary>
     internal static unsafe float GetTuioPointDistance(TUIO.TuioPoint* point, float xp, float yp)
     {
-        double dxWide;
-        float dy, dx;
-        double dyWide;
-        dx = *(float*)point - xp;
-        dy = *(float*)((int)point + 4) - yp;
-        dyWide = dy;
-        dxWide = dx;
+        float dx = *(float*)point - xp;
+        float dy = *(float*)((int)point + 4) - yp;
         // Differences are taken in float and squared in double, but the sum is narrowed back to
         // float before the root, so precision is that of float.
-        return (float)Math.Sqrt((float)(dxWide * dxWide + dyWide * dyWide));
+        return (float)Math.Sqrt((float)((double)dx * dx + (double)dy * dy));
     }
     /// <summary>
     /// Same formula as the coordinate overload, reading the second point's x at offset 0 and y at
@@ -346,17 +341,9 @@ partial class Module1
     /// </summary>
     internal static unsafe float GetTuioPointDistance(TUIO.TuioPoint* point, TUIO.TuioPoint* tpoint)
     {
-        double dxWide;
-        float dy, dx, tx;
-        double dyWide;
-        float ty;
-        ty = *(float*)((int)tpoint + 4);
-        tx = *(float*)tpoint;
-        dx = *(float*)point - tx;
-        dy = *(float*)((int)point + 4) - ty;
-        dyWide = dy;
-        dxWide = dx;
-        return (float)Math.Sqrt((float)(dxWide * dxWide + dyWide * dyWide));
+        float dx = *(float*)point - *(float*)tpoint;
+        float dy = *(float*)((int)point + 4) - *(float*)((int)tpoint + 4);
+        return (float)Math.Sqrt((float)((double)dx * dx + (double)dy * dy));
     }
     /// <summary>
     /// Session id, speeds and motion values sit at fixed offsets 28 to 44 of the container, and
@@ -1114,8 +1101,7 @@ partial class Module1
     /// </summary>
     internal static unsafe void InsertPoints(std.PointList* list, std.IteratorBase _Where, std.IteratorBase _First, std.IteratorBase _Last)
     {
-        std.forward_iterator_tag _Iter_cat = new std.forward_iterator_tag();
-        InsertPointsWithTag(list, _Where, _First, _Last, _Iter_cat);
+        InsertPointsWithTag(list, _Where, _First, _Last, new std.forward_iterator_tag());
     }
     internal static unsafe void DestroyListenerNode(std.ListenerNodeAllocator* _Alval, std.ListenerNode._Node* _Pdest)
     {

@@ -570,8 +570,7 @@ internal unsafe partial class Module1
         {
             end++;
         }
-        int length = (int)(end - ptr);
-        return AssignStringChars(str, ptr, (uint)length);
+        return AssignStringChars(str, ptr, (uint)(end - ptr));
     }
 
     internal static std.CharAllocator* GetAllocatorRef(std.CharAllocator* allocator)
@@ -976,8 +975,7 @@ internal unsafe partial class Module1
 
     internal static BasicCursor* CopyCursors(BasicCursor* first, BasicCursor* last, BasicCursor* dest)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return CopyAssignCursors(first, last, dest, tag);
+        return CopyAssignCursors(first, last, dest, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     /// <summary>
@@ -997,8 +995,7 @@ internal unsafe partial class Module1
 
     internal static BasicCursor* UninitializedCopyCursors(std.CursorVector* vector, BasicCursor* first, BasicCursor* last, BasicCursor* dest)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return CopyConstructCursors(first, last, dest, (std.BasicCursorAllocator*)((byte*)vector + AllocatorOffset), 0, tag);
+        return CopyConstructCursors(first, last, dest, (std.BasicCursorAllocator*)((byte*)vector + AllocatorOffset), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static void DestroyCursors(BasicCursor* first, BasicCursor* last, std.BasicCursorAllocator* allocator)
@@ -1011,8 +1008,7 @@ internal unsafe partial class Module1
 
     internal static std.@string* UninitializedMoveStrings(std.StringVector* list, std.@string* first, std.@string* last, std.@string* dest)
     {
-        std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        return MoveConstructStrings(first, last, dest, (std.StringAllocator*)((byte*)list + AllocatorOffset), 0, tag);
+        return MoveConstructStrings(first, last, dest, (std.StringAllocator*)((byte*)list + AllocatorOffset), 0, default(std._Nonscalar_ptr_iterator_tag));
     }
 
     internal static void DestroyStrings(std.@string* first, std.@string* last, std.StringAllocator* allocator)
