@@ -33,9 +33,9 @@ namespace TouchEventServer
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            client = Module1.InitTuioClient((TUIO.TuioClient*)Module1.@new(148u), Module1.TuioPort);
-            app = Module1.InitAppContainer((AppContainer*)Module1.@new(84u));
-            server = Module1.OpenServerSocket((ServerSocket*)Module1.@new(1104u), Module1.ServerPort);
+            client = Module1.InitTuioClient((TUIO.TuioClient*)Module1.@new((uint)sizeof(TUIO.TuioClient)), Module1.TuioPort);
+            app = Module1.InitAppContainer((AppContainer*)Module1.@new((uint)sizeof(AppContainer)));
+            server = Module1.OpenServerSocket((ServerSocket*)Module1.@new((uint)sizeof(ServerSocket)), Module1.ServerPort);
             Module1.AddTuioListener(client, app);
             Module1.ConnectTuioClient(client);
             timer.Start();

@@ -224,7 +224,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static int BindSocket(uint handle, IpEndpointName* endpoint)
     {
-        sockaddr* address = (sockaddr*)@new(16u);
+        sockaddr* address = (sockaddr*)@new((uint)sizeof(sockaddr));
         *(long*)address = 0L;
         *(long*)((byte*)address + 8) = 0L;
         *(ushort*)address = 2;
@@ -267,8 +267,8 @@ internal unsafe partial class Module1
     internal static void RunMultiplexer(SocketReceiveMultiplexer* multiplexer)
     {
         int* impl = (int*)*(int*)multiplexer;
-        fd_set* ready = (fd_set*)@new(260u);
-        timeval* timeout = (timeval*)@new(8u);
+        fd_set* ready = (fd_set*)@new((uint)sizeof(fd_set));
+        timeval* timeout = (timeval*)@new((uint)sizeof(timeval));
         sbyte* buffer = (sbyte*)@new(65536u);
         while (impl[4] == 0)
         {

@@ -54,7 +54,7 @@ internal unsafe partial class Module1
     {
         uint listener = socket(2, 1, 6);
         uint nonBlocking = 1u;
-        IpEndpointName* endpoint = InitEndpoint((IpEndpointName*)@new(8u), 0u, port);
+        IpEndpointName* endpoint = InitEndpoint((IpEndpointName*)@new((uint)sizeof(IpEndpointName)), 0u, port);
         bool listening = BindSocket(listener, endpoint) == 0 && listen(listener, 1) == 0 && ioctlsocket(listener, unchecked((int)0x8004667E), &nonBlocking) == 0;
         @delete(endpoint);
         *IntFieldAt(server, 64) = 1;

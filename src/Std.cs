@@ -30,7 +30,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void RaiseException(string text)
     {
-        osc.Exception* error = (osc.Exception*)@new(16u);
+        osc.Exception* error = (osc.Exception*)@new((uint)sizeof(osc.Exception));
         sbyte* what = NewText(text);
         *(int*)error = 0;
         *IntFieldAt(error, 4) = (int)what;
@@ -117,12 +117,12 @@ internal unsafe partial class Module1
 
     internal static std.IntVectorElement* AllocatePointerSlotMemory(uint count, int hint)
     {
-        return (std.IntVectorElement*)AllocateArray(count, 8u);
+        return (std.IntVectorElement*)AllocateArray(count, (uint)sizeof(std.IntVectorElement));
     }
 
     internal static AttachedTimerListener* AllocateTimerSlotMemory(uint count, int hint)
     {
-        return (AttachedTimerListener*)AllocateArray(count, 12u);
+        return (AttachedTimerListener*)AllocateArray(count, (uint)sizeof(AttachedTimerListener));
     }
 
     internal static void* AllocateBlockSlotMemory(uint count, int hint)
@@ -132,7 +132,7 @@ internal unsafe partial class Module1
 
     internal static std.RecordNode* AllocateRecordSlotMemory(uint count, int hint)
     {
-        return (std.RecordNode*)AllocateArray(count, 24u);
+        return (std.RecordNode*)AllocateArray(count, (uint)sizeof(std.RecordNode));
     }
 
     internal static BasicCursor* AllocateCursorMemory(uint count, int hint)
@@ -147,32 +147,32 @@ internal unsafe partial class Module1
 
     internal static char* AllocateWideCharMemory(uint count, int hint)
     {
-        return (char*)AllocateArray(count, 2u);
+        return (char*)AllocateArray(count, sizeof(char));
     }
 
     internal static std.TimerNode._Node* AllocateTimerNodeMemory(uint count, int hint)
     {
-        return (std.TimerNode._Node*)AllocateArray(count, 32u);
+        return (std.TimerNode._Node*)AllocateArray(count, (uint)sizeof(std.TimerNode._Node));
     }
 
     internal static std.ListenerNode._Node* AllocateListenerNodeMemory(uint count, int hint)
     {
-        return (std.ListenerNode._Node*)AllocateArray(count, 12u);
+        return (std.ListenerNode._Node*)AllocateArray(count, (uint)sizeof(std.ListenerNode._Node));
     }
 
     internal static std.ObjectNode._Node* AllocateObjectNodeMemory(uint count, int hint)
     {
-        return (std.ObjectNode._Node*)AllocateArray(count, 12u);
+        return (std.ObjectNode._Node*)AllocateArray(count, (uint)sizeof(std.ObjectNode._Node));
     }
 
     internal static std.IntNode._Node* AllocateIntNodeMemory(uint count, int hint)
     {
-        return (std.IntNode._Node*)AllocateArray(count, 12u);
+        return (std.IntNode._Node*)AllocateArray(count, (uint)sizeof(std.IntNode._Node));
     }
 
     internal static std.CursorNode._Node* AllocateCursorNodeMemory(uint count, int hint)
     {
-        return (std.CursorNode._Node*)AllocateArray(count, 12u);
+        return (std.CursorNode._Node*)AllocateArray(count, (uint)sizeof(std.CursorNode._Node));
     }
 
     internal static sbyte* GetStringData(std.@string* str)
@@ -487,7 +487,7 @@ internal unsafe partial class Module1
         for (int node = *(int*)&_First; node != *(int*)&_Last; node = *(int*)node)
         {
             std.TimerNode._Node* copy = AllocateTimerNodeMemory(1u, 0);
-            memmove(GetTimerNodeValue(copy), (byte*)node + 8, 24u);
+            memmove(GetTimerNodeValue(copy), (byte*)node + 8, (uint)sizeof(TUIO.TuioPoint));
             InsertNodeBefore(list, *(int*)&_Where, copy);
         }
     }

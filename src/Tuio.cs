@@ -50,7 +50,7 @@ internal unsafe partial class Module1
 
     internal static TUIO.TuioCursor* NewTuioCursor(TUIO.TuioTime ttime, int si, int ci, float xp, float yp)
     {
-        TUIO.TuioCursor* tcur = (TUIO.TuioCursor*)@new(68u);
+        TUIO.TuioCursor* tcur = (TUIO.TuioCursor*)@new((uint)sizeof(TUIO.TuioCursor));
         InitTuioContainer((TUIO.TuioContainer*)tcur, ttime, si, xp, yp);
         *IntFieldAt(tcur, 64) = ci;
         return tcur;
@@ -58,7 +58,7 @@ internal unsafe partial class Module1
 
     internal static TUIO.TuioObject* NewTuioObject(TUIO.TuioTime ttime, int si, int sym, float xp, float yp, float a)
     {
-        TUIO.TuioObject* tobj = (TUIO.TuioObject*)@new(80u);
+        TUIO.TuioObject* tobj = (TUIO.TuioObject*)@new((uint)sizeof(TUIO.TuioObject));
         InitTuioContainer((TUIO.TuioContainer*)tobj, ttime, si, xp, yp);
         *IntFieldAt(tobj, 64) = sym;
         *(float*)((byte*)tobj + 68) = a;
@@ -194,8 +194,8 @@ internal unsafe partial class Module1
         *IntFieldAt(client, 140) = CreateMutex(null, false, null);
         *((byte*)client + 144) = 0;
         *((byte*)client + 145) = 0;
-        IpEndpointName* endpoint = InitEndpoint((IpEndpointName*)@new(8u), 0u, port);
-        UdpListeningReceiveSocket* udp = (UdpListeningReceiveSocket*)@new(16u);
+        IpEndpointName* endpoint = InitEndpoint((IpEndpointName*)@new((uint)sizeof(IpEndpointName)), 0u, port);
+        UdpListeningReceiveSocket* udp = (UdpListeningReceiveSocket*)@new((uint)sizeof(UdpListeningReceiveSocket));
         try
         {
             InitListeningSocket(udp, endpoint, (PacketListener*)client);
@@ -260,7 +260,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void ProcessTuioPacket(TUIO.TuioClient* client, sbyte* data, int size)
     {
-        osc.ReceivedPacket* packet = (osc.ReceivedPacket*)@new(8u);
+        osc.ReceivedPacket* packet = (osc.ReceivedPacket*)@new((uint)sizeof(osc.ReceivedPacket));
         try
         {
             ProcessOscPacket(client, InitReceivedPacket(packet, data, size));
@@ -318,7 +318,7 @@ internal unsafe partial class Module1
         {
             return;
         }
-        osc.ReceivedMessageArgumentStream* args = InitArgumentStream((osc.ReceivedMessageArgumentStream*)@new(16u), message);
+        osc.ReceivedMessageArgumentStream* args = InitArgumentStream((osc.ReceivedMessageArgumentStream*)@new((uint)sizeof(osc.ReceivedMessageArgumentStream)), message);
         try
         {
             string command = new string(ReadArgument(args, 's'));

@@ -4,7 +4,7 @@ public unsafe class StdTests
 {
     private static std.@string* NewString(string text)
     {
-        std.@string* str = Module1.InitEmptyString((std.@string*)Module1.@new(28u));
+        std.@string* str = Module1.InitEmptyString((std.@string*)Module1.@new((uint)sizeof(std.@string)));
         sbyte* native = Module1.NewText(text);
         Module1.AssignFromCString(str, native);
         Module1.@delete(native);
@@ -28,7 +28,7 @@ public unsafe class StdTests
     [Fact]
     public void CursorVectorGrowsAndKeepsItsElements()
     {
-        std.CursorVector* vector = Module1.InitCursorVector((std.CursorVector*)Module1.@new(16u));
+        std.CursorVector* vector = Module1.InitCursorVector((std.CursorVector*)Module1.@new((uint)sizeof(std.CursorVector)));
         BasicCursor* cursor = (BasicCursor*)NewString("a name past fifteen characters");
         for (int i = 0; i < 4; i++)
         {
@@ -50,7 +50,7 @@ public unsafe class StdTests
     [Fact]
     public void StringVectorGrowsAndKeepsItsElements()
     {
-        std.StringVector* list = Module1.InitStringList((std.StringVector*)Module1.@new(16u));
+        std.StringVector* list = Module1.InitStringList((std.StringVector*)Module1.@new((uint)sizeof(std.StringVector)));
         Module1.PushBackString(list, NewString("first string on the heap"));
         Module1.PushBackString(list, NewString("second"));
         Module1.PushBackString(list, Module1.GetStringAt(list, 0));

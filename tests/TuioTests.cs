@@ -8,7 +8,7 @@ public unsafe class TuioTests
 
     private static AppContainer* NewListener(TUIO.TuioClient* client)
     {
-        AppContainer* app = Module1.InitAppContainer((AppContainer*)Module1.@new(84u));
+        AppContainer* app = Module1.InitAppContainer((AppContainer*)Module1.@new((uint)sizeof(AppContainer)));
         Module1.AddTuioListener(client, app);
         return app;
     }
@@ -32,7 +32,7 @@ public unsafe class TuioTests
     [Fact]
     public void ConnectedClientKeepsListsAndTellsItsListener()
     {
-        TUIO.TuioClient* client = Module1.InitTuioClient((TUIO.TuioClient*)Module1.@new(148u), Port);
+        TUIO.TuioClient* client = Module1.InitTuioClient((TUIO.TuioClient*)Module1.@new((uint)sizeof(TUIO.TuioClient)), Port);
         AppContainer* app = NewListener(client);
         Module1.ConnectTuioClient(client);
         Tuio.Send(Port, Tuio.CursorFrame(1, new[] { 5 }, new[] { 5f, 0.1f, 0.2f }));
@@ -48,7 +48,7 @@ public unsafe class TuioTests
         Assert.True(Module1.IsCursorListEmpty((std.CursorList*)((byte*)client + 24)));
         Module1.DisconnectTuioClient(client);
         Assert.False(Module1.IsTuioConnected(client));
-        TUIO.TuioClient* again = Module1.InitTuioClient((TUIO.TuioClient*)Module1.@new(148u), Port);
+        TUIO.TuioClient* again = Module1.InitTuioClient((TUIO.TuioClient*)Module1.@new((uint)sizeof(TUIO.TuioClient)), Port);
         Assert.NotEqual(0, *(int*)((byte*)again + 4));
         Module1.ConnectTuioClient(again);
         Module1.DisconnectTuioClient(again);
@@ -57,7 +57,7 @@ public unsafe class TuioTests
     [Fact]
     public void CursorsAreAddedMovedAndRemovedByFrame()
     {
-        TUIO.TuioClient* client = Module1.InitTuioClient((TUIO.TuioClient*)Module1.@new(148u), Port + 1);
+        TUIO.TuioClient* client = Module1.InitTuioClient((TUIO.TuioClient*)Module1.@new((uint)sizeof(TUIO.TuioClient)), Port + 1);
         AppContainer* app = NewListener(client);
         Process(client, Tuio.CursorFrame(1, new[] { 1, 2 }, new[] { 1f, 0.1f, 0.1f }, new[] { 2f, 0.2f, 0.2f }));
         Process(client, Tuio.CursorFrame(2, new[] { 1, 2 }, new[] { 1f, 0.3f, 0.1f }, new[] { 2f, 0.2f, 0.2f }));
@@ -90,7 +90,7 @@ public unsafe class TuioTests
             Tuio.Bundle(message).Patched(19, 200),
         };
         foreach (byte[] bundle in bad)
-            Assert.Throws<Module1.NativeException>(() => Module1.ParseReceivedBundle((osc.ReceivedBundle*)Module1.@new(12u), Tuio.Native(bundle), (uint)bundle.Length));
+            Assert.Throws<Module1.NativeException>(() => Module1.ParseReceivedBundle((osc.ReceivedBundle*)Module1.@new((uint)sizeof(osc.ReceivedBundle)), Tuio.Native(bundle), (uint)bundle.Length));
         var badMessages = new[]
         {
             new byte[] { (byte)'/', (byte)'a', (byte)'b', (byte)'c' },
@@ -99,16 +99,16 @@ public unsafe class TuioTests
             Tuio.Message("/a", 1).Patched(5, (byte)'q'),
         };
         foreach (byte[] bytes in badMessages)
-            Assert.Throws<Module1.NativeException>(() => Module1.ParseReceivedMessage((osc.ReceivedMessage*)Module1.@new(16u), Tuio.Native(bytes), (uint)bytes.Length));
-        osc.ReceivedBundle* good = (osc.ReceivedBundle*)Module1.@new(12u);
+            Assert.Throws<Module1.NativeException>(() => Module1.ParseReceivedMessage((osc.ReceivedMessage*)Module1.@new((uint)sizeof(osc.ReceivedMessage)), Tuio.Native(bytes), (uint)bytes.Length));
+        osc.ReceivedBundle* good = (osc.ReceivedBundle*)Module1.@new((uint)sizeof(osc.ReceivedBundle));
         byte[] two = Tuio.Bundle(message, Tuio.Bundle(message));
-        Module1.InitReceivedBundle(good, (osc.ReceivedPacket*)Module1.InitReceivedPacket((osc.ReceivedPacket*)Module1.@new(8u), Tuio.Native(two), two.Length));
+        Module1.InitReceivedBundle(good, (osc.ReceivedPacket*)Module1.InitReceivedPacket((osc.ReceivedPacket*)Module1.@new((uint)sizeof(osc.ReceivedPacket)), Tuio.Native(two), two.Length));
         Assert.Equal(2, *(int*)((byte*)good + 8));
     }
 
     private static TUIO.TuioTime Time(int sec)
     {
-        return *Module1.InitTuioTime((TUIO.TuioTime*)Module1.@new(8u), sec, 0);
+        return *Module1.InitTuioTime((TUIO.TuioTime*)Module1.@new((uint)sizeof(TUIO.TuioTime)), sec, 0);
     }
 
     [Fact]
