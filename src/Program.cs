@@ -680,12 +680,12 @@ partial class Module1
     {
         delete((void*)*(int*)storage);
     }
-    internal static unsafe std.TimerNodeAllocatorTag* AssignTimerNodeAllocatorTag(std.TimerNodeAllocatorTag* target)
+    internal static unsafe std.PointNodeAllocatorTag* AssignPointNodeAllocatorTag(std.PointNodeAllocatorTag* target)
     {
         return target;
     }
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.TimerNodeAllocatorTag* AssignTimerNodeAllocatorTag(std.TimerNodeAllocatorTag* target, std.TimerNodeAllocatorTag* source)
+    internal static unsafe std.PointNodeAllocatorTag* AssignPointNodeAllocatorTag(std.PointNodeAllocatorTag* target, std.PointNodeAllocatorTag* source)
     {
         return target;
     }
@@ -866,28 +866,28 @@ partial class Module1
     {
         return target;
     }
-    internal static unsafe std.TimerNode._Node** GetTimerNodeNext(std.TimerNode._Node* _Pnode)
+    internal static unsafe std.PointNode._Node** GetPointNodeNext(std.PointNode._Node* _Pnode)
     {
-        return (std.TimerNode._Node**)_Pnode;
+        return (std.PointNode._Node**)_Pnode;
     }
-    internal static unsafe std.TimerNode._Node** GetTimerNodePrev(std.TimerNode._Node* _Pnode)
+    internal static unsafe std.PointNode._Node** GetPointNodePrev(std.PointNode._Node* _Pnode)
     {
-        return (std.TimerNode._Node**)((int)_Pnode + 4);
+        return (std.PointNode._Node**)((int)_Pnode + 4);
     }
-    internal static unsafe std.TimerNode* InitTimerNode(std.TimerNode* node, std.TimerNodeAllocatorTag* _Al)
+    internal static unsafe std.PointNode* InitPointNode(std.PointNode* node, std.PointNodeAllocatorTag* _Al)
     {
         return node;
     }
-    internal static unsafe void DeallocateTimerNode(std.TimerNodeAllocator* allocator, std.TimerNode._Node* _Ptr, uint count)
+    internal static unsafe void DeallocatePointNode(std.PointNodeAllocator* allocator, std.PointNode._Node* _Ptr, uint count)
     {
         delete(_Ptr);
     }
     /// <summary>
     /// The second argument is always 0 here.
     /// </summary>
-    internal static unsafe std.TimerNode._Node* AllocateTimerNode(std.TimerNodeAllocator* allocator, uint _Count)
+    internal static unsafe std.PointNode._Node* AllocatePointNode(std.PointNodeAllocator* allocator, uint _Count)
     {
-        return AllocateTimerNodeMemory(_Count, 0);
+        return AllocatePointNodeMemory(_Count, 0);
     }
     internal static unsafe TUIO.TuioListener** GetListenerNodeValue(std.ListenerNode._Node* _Pnode)
     {
@@ -995,12 +995,12 @@ partial class Module1
         *(int*)handle = 0;
         return handle;
     }
-    internal static unsafe std.PointIterator* InitPointIterator(std.PointIterator* iterator, std.TimerNode._Node* _Pnode, std.PointNodeList* _Plist)
+    internal static unsafe std.PointIterator* InitPointIterator(std.PointIterator* iterator, std.PointNode._Node* _Pnode, std.PointNodeList* _Plist)
     {
         *(int*)iterator = (int)_Pnode;
         return iterator;
     }
-    internal static unsafe std.IteratorBase* InitIteratorBase(std.IteratorBase* iterator, std.TimerNode._Node* _Pnode, std.PointNodeList* _Plist)
+    internal static unsafe std.IteratorBase* InitIteratorBase(std.IteratorBase* iterator, std.PointNode._Node* _Pnode, std.PointNodeList* _Plist)
     {
         *(int*)iterator = (int)_Pnode;
         return iterator;
@@ -1009,9 +1009,9 @@ partial class Module1
     {
         return (TUIO.TuioPoint*)(*(int*)iterator + 8);
     }
-    internal static unsafe std.TimerNode._Node* GetTimerNodeFromHandle(std.TimerNodeHandle* handle)
+    internal static unsafe std.PointNode._Node* GetPointNodeFromHandle(std.PointNodeHandle* handle)
     {
-        return (std.TimerNode._Node*)*(int*)handle;
+        return (std.PointNode._Node*)*(int*)handle;
     }
     /// <summary>
     /// A fixed cap that never depends on the list contents. The point list's cap is lower than the
@@ -1021,7 +1021,7 @@ partial class Module1
     {
         return 178956970;
     }
-    internal static unsafe TUIO.TuioPoint* GetTimerNodeValue(std.TimerNode._Node* _Pnode)
+    internal static unsafe TUIO.TuioPoint* GetPointNodeValue(std.PointNode._Node* _Pnode)
     {
         return (TUIO.TuioPoint*)((int)_Pnode + 8);
     }
@@ -1068,7 +1068,7 @@ partial class Module1
         *(int*)handle = (int)_Pnode;
         return handle;
     }
-    internal static unsafe std.TimerNodeHandle* InitTimerNodeHandle(std.TimerNodeHandle* handle, std.TimerNode._Node* _Pnode, std.PointNodeList* _Plist)
+    internal static unsafe std.PointNodeHandle* InitPointNodeHandle(std.PointNodeHandle* handle, std.PointNode._Node* _Pnode, std.PointNodeList* _Plist)
     {
         *(int*)handle = (int)_Pnode;
         return handle;
@@ -1076,7 +1076,7 @@ partial class Module1
     /// <summary>
     /// Matches the point-list cap, so allocator and list agree on the largest point count.
     /// </summary>
-    internal static unsafe uint GetTimerNodeAllocatorMaxSize(std.TimerNodeAllocatorTag* allocator)
+    internal static unsafe uint GetPointNodeAllocatorMaxSize(std.PointNodeAllocatorTag* allocator)
     {
         return 178956970;
     }

@@ -150,9 +150,9 @@ internal unsafe partial class Module1
         return (char*)AllocateArray(count, sizeof(char));
     }
 
-    internal static std.TimerNode._Node* AllocateTimerNodeMemory(uint count, int hint)
+    internal static std.PointNode._Node* AllocatePointNodeMemory(uint count, int hint)
     {
-        return (std.TimerNode._Node*)AllocateArray(count, (uint)sizeof(std.TimerNode._Node));
+        return (std.PointNode._Node*)AllocateArray(count, (uint)sizeof(std.PointNode._Node));
     }
 
     internal static std.ListenerNode._Node* AllocateListenerNodeMemory(uint count, int hint)
@@ -343,7 +343,7 @@ internal unsafe partial class Module1
 
     internal static void CopyConstructBasicCursor(BasicCursor* dest, BasicCursor* source)
     {
-        AssignString((std.@string*)dest, (std.@string*)source);
+        InitStringCopy((std.@string*)dest, (std.@string*)source);
         memmove((byte*)dest + StringObjectSize, (byte*)source + StringObjectSize, CursorSize - StringObjectSize);
     }
 
@@ -486,8 +486,8 @@ internal unsafe partial class Module1
     {
         for (int node = *(int*)&_First; node != *(int*)&_Last; node = *(int*)node)
         {
-            std.TimerNode._Node* copy = AllocateTimerNodeMemory(1u, 0);
-            memmove(GetTimerNodeValue(copy), (byte*)node + 8, (uint)sizeof(TUIO.TuioPoint));
+            std.PointNode._Node* copy = AllocatePointNodeMemory(1u, 0);
+            memmove(GetPointNodeValue(copy), (byte*)node + 8, (uint)sizeof(TUIO.TuioPoint));
             InsertNodeBefore(list, *(int*)&_Where, copy);
         }
     }

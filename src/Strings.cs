@@ -81,7 +81,7 @@ internal unsafe partial class Module1
         InitEmptyString(str);
     }
 
-    internal static std.@string* AssignString(std.@string* str, std.@string* right)
+    internal static std.@string* InitStringCopy(std.@string* str, std.@string* right)
     {
         // The destination may be uninitialised memory, for example a slot being constructed, so it
         // is reset before the copy reads its fields.
@@ -108,7 +108,7 @@ internal unsafe partial class Module1
     /// The wide string uses the same layout with 2-byte characters. Capacity 7 is inline, and 8 or
     /// more means a heap pointer at offset 0.
     /// </summary>
-    internal static std.wstring* AssignWideString(std.wstring* str, std.wstring* right)
+    internal static std.wstring* InitWideStringCopy(std.wstring* str, std.wstring* right)
     {
         *IntFieldAt(str, StringCapacityOffset) = 7;
         *IntFieldAt(str, StringSizeOffset) = 0;
@@ -935,7 +935,7 @@ internal unsafe partial class Module1
         {
             if (dest != null)
             {
-                AssignString(dest, source);
+                InitStringCopy(dest, source);
             }
             constructed = true;
         }
@@ -955,7 +955,7 @@ internal unsafe partial class Module1
         {
             if (dest != null)
             {
-                AssignString(dest, source);
+                InitStringCopy(dest, source);
             }
             constructed = true;
         }

@@ -43,7 +43,7 @@ internal unsafe partial class Module1
         *IntFieldAt(container, 28) = si;
         *(long*)((byte*)container + 32) = 0L;
         *(long*)((byte*)container + 40) = 0L;
-        InitNodeList((byte*)container + 48, AllocateTimerNodeMemory(1u, 0));
+        InitNodeList((byte*)container + 48, AllocatePointNodeMemory(1u, 0));
         PushBackPathPoint(container);
         *IntFieldAt(container, 60) = 0;
     }
@@ -78,8 +78,8 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void PushBackPathPoint(TUIO.TuioContainer* container)
     {
-        std.TimerNode._Node* node = AllocateTimerNodeMemory(1u, 0);
-        TUIO.TuioPoint* point = GetTimerNodeValue(node);
+        std.PointNode._Node* node = AllocatePointNodeMemory(1u, 0);
+        TUIO.TuioPoint* point = GetPointNodeValue(node);
         memmove(point, (byte*)container + 4, 16u);
         *(TUIO.TuioTime*)((byte*)point + 16) = *(TUIO.TuioTime*)((byte*)container + 12);
         InsertNodeBefore((byte*)container + 48, *IntFieldAt(container, 48), node);
@@ -117,7 +117,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static TUIO.TuioPoint* GetLastPathPoint(TUIO.TuioContainer* container)
     {
-        return GetTimerNodeValue((std.TimerNode._Node*)*IntFieldAt((void*)*IntFieldAt(container, 48), 4));
+        return GetPointNodeValue((std.PointNode._Node*)*IntFieldAt((void*)*IntFieldAt(container, 48), 4));
     }
 
     /// <summary>

@@ -39,7 +39,7 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ListenerNodeCursor { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ObjectNodeHandle { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CursorNodeHandle { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct TimerNodeHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct PointNodeHandle { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct PointIterator { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct IteratorBase { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ListenerList { }
@@ -87,8 +87,8 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ListenerNodeAllocator { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ObjectAllocator { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ObjectNodeAllocator { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TimerNodeAllocator { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TimerNodeAllocatorTag { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct PointNodeAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct PointNodeAllocatorTag { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct _Container_base0 { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct _Iterator_base0 { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct _Nonscalar_ptr_iterator_tag { }
@@ -98,7 +98,7 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ObjectNode { [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct _Node { } }
     [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct IntNode { [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct _Node { } }
     [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CursorNode { [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct _Node { } }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TimerNode { [StructLayout(LayoutKind.Sequential, Size = 32)] internal struct _Node { } }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct PointNode { [StructLayout(LayoutKind.Sequential, Size = 32)] internal struct _Node { } }
     [StructLayout(LayoutKind.Sequential, Size = 40)] internal struct ios_base { [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct failure { } }
 }
 

@@ -8,7 +8,7 @@ internal partial class Module1
     /// comparisons and distances here all rely on that and on 32-bit addresses. This one steps by
     /// one 24-byte record.
     /// </summary>
-    internal static unsafe global::std.PointerVectorIterator* AdvanceCursor(global::std.PointerVectorIterator* self)
+    internal static unsafe global::std.PointerVectorIterator* AdvanceRecordCursor(global::std.PointerVectorIterator* self)
     {
         *((int*)self) += 24;
         return self;
